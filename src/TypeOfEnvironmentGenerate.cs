@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Generate is 0 and the default value.
+/// </summary>
+public enum TypeOfEnvironmentGenerate
+{
+	Generate,
+	Translate
+}
