@@ -127,7 +127,7 @@ public class MovementControl : MonoBehaviour {
     /// Amount is in hundredths of a coin. The line below multiplies by 100, so passing -(price/100)
     /// deducts exactly price coins. For example, -0.5 removes 50.
     /// </summary>
-    public void AddCoin(float Amount)
+    public void AddCoin(double Amount)
     {
         Con += (float)Math.Round(Amount*100, 2);
         if (txtCoin != null)
@@ -141,9 +141,9 @@ public class MovementControl : MonoBehaviour {
     /// Amount is in the same 0.01-per-gem scale as gem. The level gem value is not touched, so
     /// spending gems does not reduce the level count.
     /// </summary>
-    public void AddGem(float Amount)
+    public void AddGem(double Amount)
     {
-        gem += Amount;
+        gem += (float)Amount;
 
         if (txtGem != null)
             txtGem.text = Gem.ToString("###,##0");
@@ -175,6 +175,7 @@ public class MovementControl : MonoBehaviour {
     {
         Instance = this;
         Forghon.ChangedStatus += Forghon_ChangedStatus;
+        Forghon.DisableTime = ForghonTime;
         RideReuse.ChangedStatus += RideReuse_ChangedStatus;
 
     }

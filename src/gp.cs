@@ -188,7 +188,7 @@ public class gp : MonoBehaviour
         {
             Continue();
         }
-        if (Type == TypeWindow.MainPage || Type == TypeWindow.Pause)
+        if (Type == TypeWindow.Scene || Type == TypeWindow.Pause)
         {
             if (EnvironmentGenerator.Instance.Pause == false)
             {

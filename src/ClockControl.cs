@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The countdown of the GameOver and AddTime windows. It starts again each time it is enabled,
+/// counts unscaled time (the AddTime window sets timeScale to 0), fills FillImage over Duration
+/// seconds and raises OnFill once when full. Pause holds it.
+/// </summary>
+public class ClockControl : MonoBehaviour
+{
+    public delegate void Fill();
+    public event Fill OnFill;
+
+    public bool Pause;
+    /// <summary>
+    /// Seconds from empty to full.
+    /// </summary>
+    public float Duration = 10f;
+    public Image FillImage;
+
+    private float elapsed;
+    private bool filled;
+
+    void OnEnable()
+    {
+        elapsed = 0;
+        filled = false;
+        Pause = false;
+        SetFill(0);
+    }
+
+    void Update()
+    {
+        if (Pause || filled)
+            return;
+        elapsed += Time.unscaledDeltaTime;
+        if (Duration <= 0 || elapsed >= Duration)
+        {
+            SetFill(1);
+            filled = true;
+            if (OnFill != null)
+                OnFill();
+            return;
+        }
+        SetFill(elapsed / Duration);
+    }
+
+    void SetFill(float Amount)
+    {
+        if (FillImage != null)
+            FillImage.fillAmount = Mathf.Clamp01(Amount);
+    }
+}

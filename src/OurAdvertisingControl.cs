@@ -1,0 +1,14 @@
+/// <summary>
+/// Called when a run ends: shows an interstitial ad through AdadShow, when one is in the scene
+/// and the ad plugin has started.
+/// </summary>
+public static class OurAdvertisingControl
+{
+    public static void ShowAgain()
+    {
+        if (AdadShow.Instance == null || AdadShow.adadUnityObject == null)
+            return;
+        AdadShow.Instance.PrepareInterstitial();
+        AdadShow.Instance.ShowInterstitial();
+    }
+}

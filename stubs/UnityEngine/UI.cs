@@ -1,0 +1,133 @@
+// Stand-in for the Unity engine's UI (UnityEngine.UI): graphics with a colour, Text, Image, RawImage,
+// the selectables (Button, Toggle, Scrollbar, InputField) and a TextGenerator that breaks text into
+// lines by a width in characters taken from the rect and the font size.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    [RequireRectTransform]
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+
+        public RectTransform rectTransform
+        {
+            get { return GetComponent<RectTransform>(); }
+        }
+    }
+
+    public class MaskableGraphic : Graphic { }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = string.Empty;
+        public int fontSize = 14;
+
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents)
+        {
+            return new TextGenerationSettings { generationExtents = extents, fontSize = fontSize };
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public float fillAmount = 1f;
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+    }
+
+    [RequireRectTransform]
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+    }
+
+    public class Button : Selectable
+    {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
+
+    public class Toggle : Selectable
+    {
+        [Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] bool on;
+
+        /// <summary>Setting another value invokes onValueChanged.</summary>
+        public bool isOn
+        {
+            get { return on; }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public float size;
+        public float value;
+    }
+
+    public class InputField : Selectable
+    {
+        public string text = string.Empty;
+    }
+
+    public struct TextGenerationSettings
+    {
+        public Vector2 generationExtents;
+        public int fontSize;
+    }
+
+    public struct UILineInfo
+    {
+        public int startCharIdx;
+    }
+
+    public class TextGenerator
+    {
+        readonly List<UILineInfo> lineList = new List<UILineInfo>();
+
+        public IList<UILineInfo> lines { get { return lineList; } }
+        public int lineCount { get { return lineList.Count; } }
+
+        /// <summary>Breaks at line ends and, past the width (characters of half the font size), at the last space.</summary>
+        public bool Populate(string str, TextGenerationSettings settings)
+        {
+            lineList.Clear();
+            int width = Math.Max(1, (int)(settings.generationExtents.x / Math.Max(1f, settings.fontSize * 0.5f)));
+            int start = 0;
+            lineList.Add(new UILineInfo { startCharIdx = 0 });
+            for (int i = 0; i < str.Length; i++)
+            {
+                if (str[i] == '\n')
+                {
+                    start = i + 1;
+                    lineList.Add(new UILineInfo { startCharIdx = start });
+                }
+                else if (i - start >= width)
+                {
+                    int space = str.LastIndexOf(' ', i, i - start);
+                    start = space > start ? space + 1 : i;
+                    lineList.Add(new UILineInfo { startCharIdx = start });
+                }
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Xunit;
+
+public class SmokeTests : GameTest
+{
+    [Fact]
+    public void TheSplashLeadsToTheMenu()
+    {
+        ToMenu();
+        Assert.Contains("Coins: 500", Runner.Show());
+        Assert.Empty(Errors);
+    }
+}
