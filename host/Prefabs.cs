@@ -184,6 +184,7 @@ public static class Prefabs
         thrown.tag = "Obstacle";
         Add<Rigidbody>(thrown);
         Box(thrown, 0.8f, 0.8f, 2, true, 0.4f);
+        Box(thrown, 0.8f, 0.8f, 2, false, 0.4f);
         Add<ObstaclesControl>(thrown);
         Add<obsCollision>(thrown);
         Add<Destroy>(thrown, d => d.LongTime = 4f);
