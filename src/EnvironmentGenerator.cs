@@ -691,9 +691,9 @@ public class EnvironmentGenerator : MonoBehaviour {
 		lastObs = 0;
 		lastAtom = 0;
 		GenerateObs = true;
-		// In GetItem mode, ending the last boss with none left sets Fail to 100 and calls Success
-		// on the movement control.
-		if (BossesCopy.Count <= 0 && gp.Instance.GT == GameType.GetItem) {
+		// In GetItem mode, ending the last boss with none left and the item not taken sets Fail to
+		// 100 and calls Success on the movement control.
+		if (BossesCopy.Count <= 0 && gp.Instance.GT == GameType.GetItem && gp.Instance.Success != 100) {
 			gp.Instance.Fail = 100f;
 			MovementControl.Instance.Success ();
 		}
