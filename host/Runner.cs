@@ -19,7 +19,7 @@ public static class Runner
         PublicDataControl.PDC = null;
         initGame.Mission = null;
         initGame.selectedMission = default(SealedFloat);
-        initGame.RideIndex = default(SealedFloat);
+        initGame.RideIndex = -1;
         TapsellControl.available_UnlockDevice = TapsellControl.available_WhenDie = TapsellControl.available_GetCoin = false;
         TapsellControl.available_DobuleCoin = TapsellControl.available_AddTime = false;
         AdadShow.adadInitialized = false;
@@ -28,7 +28,12 @@ public static class Runner
         AndroidJavaObject.Calls.Clear();
         Engine.Build(Prefabs.Create);
         Scenes.Register();
-        if (firstScene != "Intro") Engine.Build(Scenes.Persistent);
+        if (firstScene != "Intro")
+        {
+            // One frame, so that what the code keeps across scenes marks itself kept before the load.
+            Engine.Build(Scenes.Persistent);
+            Engine.Step(Frame);
+        }
         Engine.LoadScene(firstScene);
     }
 
