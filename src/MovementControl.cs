@@ -78,7 +78,7 @@ public class MovementControl : MonoBehaviour {
     /// </summary>
     public int Gem
     {
-        get { return (int)(Math.Round(gem - baseGem, 2) * 100); }
+        get { return (int)Math.Round((gem - baseGem) * 100); }
     }
     public Image ReShield;
 
@@ -250,7 +250,7 @@ public class MovementControl : MonoBehaviour {
     /// </summary>
     void AddTime()
     {
-        if (gem-baseGem >= 0.02f)
+        if (Math.Round(gem - baseGem, 2) >= 0.02)
         {
             AddGem(-0.02f);
             getTime.Instance.timeElapse = 15f;
@@ -912,7 +912,7 @@ public class MovementControl : MonoBehaviour {
             OurAdvertisingControl.ShowAgain();
             return;
         }
-        if (gem-baseGem >= GemForDie[die])
+        if (Math.Round(gem - baseGem, 2) >= GemForDie[die])
         {
             AddGem(-(float)GemForDie[die]);
             PreRevive(false);

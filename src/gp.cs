@@ -228,7 +228,7 @@ public class gp : MonoBehaviour
             if (getTime.Instance.timeElapse <=0)
             {
                 if(MovementControl.Instance.AddTimveVideo==0)
-                if(TapsellControl.available_AddTime||MovementControl.Instance.getGemCountRemain() >=0.02f)
+                if(TapsellControl.available_AddTime||System.Math.Round(MovementControl.Instance.getGemCountRemain(), 2) >=0.02)
                 {
 
                     showAddTimeVideo = true;
