@@ -144,7 +144,7 @@ public class Job09_Run : GameTest
     {
         Wallet(500, 57);
         StartMission(0);
-        EG.GenerateObs = false;
+        EG.startGap = 1000;
         int gems = 57;
         Assert.Equal("57", Text("RunGems"));
         foreach (int price in new[] { 5, 10, 20 })
@@ -256,6 +256,81 @@ public class Job09_Run : GameTest
         Assert.True(WaitFor(() => Window == "GameFinish", 1));
         Assert.Equal(100, (float)gp.Instance.Fail);
         Assert.Equal("0", Text("FinishAward"));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void PauseContinuesThroughTheReviveCounterAndReplayStartsTheGoalAfresh()
+    {
+        SaveSealed("Mission00", 100);
+        StartMission(1);
+        EG.startGap = 1000;
+        Place(Prefabs.Coin, 4, 0.6f);
+        Place(Prefabs.Coin, 6, 0.6f);
+        Runner.Wait(1);
+        Assert.Equal(("2", "3"), (Text("CoinsTaken"), Text("CoinsLeft")));
+
+        Runner.Key(KeyCode.Escape);
+        Assert.Equal("Pause", Window);
+        Assert.Equal(0, Time.timeScale);
+        float meters = EG.Meters;
+        Assert.True(Runner.Click("BtnContinue"));
+        Assert.Equal("", Window);
+        Assert.True(Active("ReviveCounter"));
+        Runner.Wait(2.5f);
+        Assert.Equal(meters, EG.Meters);
+        Assert.True(WaitFor(() => EG.Meters > meters, 1));
+        Assert.False(Active("ReviveCounter"));
+        Kill();
+        Assert.Equal("5", Text("RevivePrice"));
+        Assert.True(Runner.Click("BtnResume"));
+        Assert.True(WaitFor(() => !EG.Pause, 4));
+        Runner.Wait(2.1f);
+
+        Assert.True(Runner.Click("BtnPause"));
+        Assert.True(Runner.Click("BtnReplay"));
+        Assert.Equal(("", 1f), (Window, Time.timeScale));
+        Assert.Equal(("0", "5", "500"), (Text("CoinsTaken"), Text("CoinsLeft"), Text("RunCoins")));
+        Assert.InRange(EG.Meters, 0, 0.5f);
+        Assert.InRange((float)getTime.Instance.timeElapse, 59.5f, 60);
+        EG.startGap = 1000;
+        Runner.Wait(0.5f);
+        Kill();
+        Assert.Equal("5", Text("RevivePrice"));
+        Assert.True(Runner.Click("BtnResume"));
+        Assert.True(WaitFor(() => !EG.Pause, 4));
+        Runner.Wait(2.1f);
+        for (int i = 0; i < 4; i++) Place(Prefabs.Coin, 4 + 2 * i, 0.6f);
+        Runner.Wait(1.5f);
+        Assert.Equal(("4", "1", ""), (Text("CoinsTaken"), Text("CoinsLeft"), Window));
+        Place(Prefabs.Coin, 4, 0.6f);
+        Runner.Wait(1);
+        Assert.Equal("GameFinish", Window);
+        Assert.Equal("50", Text("FinishAward"));
+        Assert.Equal(100, LoadSealed("Mission01"));
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheHelpPanelHoldsTheFirstRunOnceAndNeverComesBack()
+    {
+        StartMission(0, skipHelp: false);
+        Assert.True(WaitFor(() => Active("HelpPanel"), 1));
+        float meters = EG.Meters;
+        Assert.InRange(meters, 4, 5);
+        Runner.Wait(1);
+        Assert.Equal(meters, EG.Meters);
+        Assert.True(Runner.Click("BtnHideHelp"));
+        Runner.Wait(0.5f);
+        Assert.True(EG.Meters > meters);
+
+        Assert.True(Runner.Click("BtnPause"));
+        Assert.True(Runner.Click("BtnReplay"));
+        Assert.True(WaitFor(() => EG.Meters > 8, 1));
+        Assert.False(Active("HelpPanel"));
+        StartMission(0, skipHelp: false);
+        Assert.True(WaitFor(() => EG.Meters > 8, 1));
+        Assert.False(Active("HelpPanel"));
         Assert.Empty(Errors);
     }
 }
