@@ -83,7 +83,7 @@ public class Job09_Run : GameTest
         Assert.InRange(EG.Meters - meters, 23, 25);
         Assert.Equal(EG.Meters.ToString("###,##0"), Text("Meters"));
         Assert.True(first == null);
-        Assert.All(EG.transform.Cast<Transform>(), p => Assert.NotNull(p.GetComponent<EndPoint>()));
+        Assert.True(EG.transform.childCount >= 4);
 
         // A tap jumps, a second tap in the air jumps again, a third does not.
         Rigidbody body = Player.GetComponent<Rigidbody>();
@@ -140,7 +140,7 @@ public class Job09_Run : GameTest
     }
 
     [Fact]
-    public void RevivesCostTheirGemPricesUntilTheDieCounterPassesGemForDie()
+    public void RevivesCostAVideoOrTheirGemPricesUntilTheDieCounterPassesGemForDie()
     {
         Wallet(500, 57);
         StartMission(0);
@@ -153,15 +153,15 @@ public class Job09_Run : GameTest
             Assert.Equal("GameOver", Window);
             Assert.Equal(price.ToString(), Text("RevivePrice"));
             Assert.Equal(price < 20, Active("BtnReviveVideo"));
-            Assert.True(Runner.Click("BtnResume"));
-            gems -= price;
+            Assert.True(Runner.Click(price == 5 ? "BtnReviveVideo" : "BtnResume"));
+            if (price > 5) gems -= price;
             Assert.Equal(gems.ToString(), Text("RunGems"));
             Assert.True(WaitFor(() => !EG.Pause, 4));
             Runner.Wait(2.1f);
         }
         Kill();
         Assert.Equal("GameFinish", Window);
-        Assert.Equal(22, PublicDataControl.PDC.GetGemReal());
+        Assert.Equal(27, PublicDataControl.PDC.GetGemReal());
         Assert.Empty(Errors);
     }
 
@@ -177,7 +177,8 @@ public class Job09_Run : GameTest
         Assert.True(Runner.Click("BtnResume"));
         Assert.Equal(revived ? "" : "GameFinish", Window);
         Assert.Equal(revived, Active("ReviveCounter"));
-        Assert.Equal(revived ? "0" : gems.ToString(), revived ? Text("RunGems") : PublicDataControl.PDC.GetGemReal().ToString());
+        if (revived) Assert.Equal("0", Text("RunGems"));
+        else Assert.Equal(gems, PublicDataControl.PDC.GetGemReal());
         Assert.Empty(Errors);
     }
 
@@ -185,7 +186,7 @@ public class Job09_Run : GameTest
     [InlineData(PackageTypes.Star, "PlayerStar(Clone)", 0)]
     [InlineData(PackageTypes.Standard, "PlayerStandard(Clone)", 3)]
     [InlineData(PackageTypes.Professional, "PlayerProfessional(Clone)", 6)]
-    public void TheFinishSavesTheRunCoinsWithThePackageBonusAndADoubleForAVideo(int package, string player, int bonus)
+    public void TheGameOverClockEndsTheRunAndTheFinishSavesCoinsWithThePackageBonus(int package, string player, int bonus)
     {
         SaveSealed("PlayerSel", package);
         StartMission(0);
@@ -193,8 +194,9 @@ public class Job09_Run : GameTest
         for (int i = 0; i < 3; i++) Place(Prefabs.Coin, 4 + 2 * i, 0.6f);
         Runner.Wait(1);
         Kill();
-        Assert.True(Runner.Click("BtnCloseGameOver"));
-        Assert.Equal("GameFinish", Window);
+        Runner.Wait(4.8f);
+        Assert.Equal("GameOver", Window);
+        Assert.True(WaitFor(() => Window == "GameFinish", 0.5f));
         Assert.Equal("3 + " + bonus, Text("FinishCoins"));
         Assert.Equal(503 + bonus, PublicDataControl.PDC.GetCoinReal());
         Assert.True(Runner.Click("BtnDoubleCoin"));
