@@ -28,7 +28,12 @@ public static class Runner
         AndroidJavaObject.Calls.Clear();
         Engine.Build(Prefabs.Create);
         Scenes.Register();
-        if (firstScene != "Intro") Engine.Build(Scenes.Persistent);
+        if (firstScene != "Intro")
+        {
+            // As in Intro, their Start runs (and keeps them across loads) before the next scene loads.
+            Engine.Build(Scenes.Persistent);
+            Engine.Step(Frame);
+        }
         Engine.LoadScene(firstScene);
     }
 
