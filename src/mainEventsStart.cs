@@ -202,7 +202,9 @@ public class mainEventsStart : MonoBehaviour
             {
                 PublicDataControl.PDC.AddGem(aw.Amount);
                 PublicDataControl.PDC.Save();
-                ShowCG.Instance.Refresh();
+                // The coin display wakes with the menu's camera event; until then it has no instance.
+                if (ShowCG.Instance != null)
+                    ShowCG.Instance.Refresh();
             }
             aw.Consume = true;
             aw.Save();
