@@ -8,7 +8,7 @@ using Xunit;
 
 public class Job12_ProfileServer : GameTest
 {
-    /// <summary>Runs frames until the condition holds, for answers that come over HTTP (10 s of real time at most).</summary>
+    // Frames until the condition holds, for answers over HTTP (10 s of real time at most).
     static bool WaitNet(Func<bool> condition)
     {
         Stopwatch clock = Stopwatch.StartNew();
