@@ -36,11 +36,15 @@ public static class Program
             Engine.SceneLoaded += name => Console.WriteLine("[scene] " + name);
             Runner.Boot(scene);
             string line;
-            while ((line = Console.ReadLine()) != null)
+            int calls = 0;
+            do
             {
-                Console.WriteLine("> " + line);
-                if (!Runner.Run(line)) break;
+                // What the game asked of Android (ads, store pages) through the bridge stand-in.
+                for (; calls < AndroidJavaObject.Calls.Count; calls++) Console.WriteLine("[android] " + AndroidJavaObject.Calls[calls]);
+                line = Console.ReadLine();
+                if (line != null) Console.WriteLine("> " + line);
             }
+            while (line != null && Runner.Run(line));
         }
         return 0;
     }

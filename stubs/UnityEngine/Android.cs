@@ -29,10 +29,18 @@ namespace UnityEngine
             calls.Add(new Record { ClassName = className, Method = "<init>", Args = args });
         }
 
+        /// <summary>An object a call returned: its own calls are recorded, not its making.</summary>
+        AndroidJavaObject(string className, bool returned)
+        {
+            ClassName = className;
+        }
+
+        public override string ToString() { return ClassName; }
+
         protected T Result<T>(string method, object[] args)
         {
             calls.Add(new Record { ClassName = ClassName, Method = method, Args = args });
-            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(ClassName + "." + method);
+            if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(ClassName + "." + method, true);
             if (typeof(T) == typeof(string)) return (T)(object)(ClassName + "." + method);
             return default(T);
         }
