@@ -194,7 +194,7 @@ public class Job15_Animation : GameTest
         Runner.Wait(0.45f);
         Assert.True(Thrown("Thrown")[0].velocity.x <= -7.9f);
         EnvironmentGenerator.Instance.Pause = true;
-        Runner.Wait(1);
+        Runner.Wait(0.6f);
         Assert.False(shooter.Active);
         Assert.Single(Thrown("BossKey"));
         Assert.Single(Thrown("Thrown"));
