@@ -135,7 +135,7 @@ public static partial class Scenes
             m.Shield = Bar(uiPlay.transform, "Shield");
             m.Reload = Bar(uiPlay.transform, "Reload");
             m.Forghon = forghon;
-            m.ForghonTime = 5f;
+            m.ForghonTime = 6f;
             m.RideReuse = rideReuse;
             m.priceForghon = 100f;
             m.ReShield = Image(uiPlay.transform, "ReShield");
