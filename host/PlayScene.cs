@@ -271,5 +271,6 @@ public static partial class Scenes
             e.txtNextRecord = txtNextRecord;
         });
         Button(help.transform, "BtnHideHelp", () => eg.HideHelp());
+        canvas.transform.Find("MSGBox").SetAsLastSibling();
     }
 }

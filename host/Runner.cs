@@ -79,13 +79,51 @@ public static class Runner
         }
     }
 
+    /// <summary>Drawing order: a later object is drawn over an earlier one.</summary>
+    static int Order(Transform t)
+    {
+        int order = 0;
+        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null).Select(x => x.gameObject))
+            if (Walk(root.transform, t, ref order)) return order;
+        return order;
+    }
+
+    static bool Walk(Transform at, Transform target, ref int order)
+    {
+        order++;
+        if (at == target) return true;
+        foreach (Transform child in at)
+            if (Walk(child, target, ref order)) return true;
+        return false;
+    }
+
+    /// <summary>True when an open window is drawn over the control, so the touch lands on the window.</summary>
+    static bool Covered(Selectable s)
+    {
+        SceneAndWindowController swc = SceneAndWindowController.Instance;
+        if (swc == null) return false;
+        foreach (InnerWindows w in swc.InnerWindow)
+        {
+            if (w.Window == null || !w.Window.activeInHierarchy) continue;
+            Transform t = s.transform;
+            while (t != null && t != w.Window.transform) t = t.parent;
+            if (t == null && Order(w.Window.transform) > Order(s.transform)) return true;
+        }
+        return false;
+    }
+
+    static bool Clickable(Selectable s)
+    {
+        return s.interactable && !Covered(s);
+    }
+
     /// <summary>Clicks the active button, or flips the active toggle, of that name; false when there is none to click.</summary>
     public static bool Click(string name)
     {
-        Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name);
-        Toggle t = UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(x => x.name == name);
-        if (b != null && b.interactable) b.onClick.Invoke();
-        else if (t != null && t.interactable) t.isOn = !t.isOn;
+        Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name && Clickable(x));
+        Toggle t = UnityEngine.Object.FindObjectsOfType<Toggle>().FirstOrDefault(x => x.name == name && Clickable(x));
+        if (b != null) b.onClick.Invoke();
+        else if (t != null) t.isOn = !t.isOn;
         else return false;
         Engine.Step(Frame);
         return true;
@@ -110,7 +148,7 @@ public static class Runner
             sb.AppendLine("windows: " + string.Join(", ", swc.InnerWindow.Where(w => w.Window != null && w.Window.activeInHierarchy).Select(w => w.RootName)));
         foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
             if (t.name != "Label" && !string.IsNullOrEmpty(t.text)) sb.AppendLine("  " + t.name + ": " + t.text.Replace("\r\n", " / ").Replace("\n", " / "));
-        var clickable = UnityEngine.Object.FindObjectsOfType<Selectable>().Where(s => s.interactable && (s is Button || s is Toggle))
+        var clickable = UnityEngine.Object.FindObjectsOfType<Selectable>().Where(s => (s is Button || s is Toggle) && Clickable(s))
             .Select(s => s is Toggle tg ? s.name + (tg.isOn ? "[on]" : "[off]") : s.name);
         sb.AppendLine("click: " + string.Join(", ", clickable));
         if (PublicDataControl.PDC != null)

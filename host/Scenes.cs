@@ -295,6 +295,11 @@ public static partial class Scenes
         });
         Button(profile.transform, "BtnSaveProfile", () => sp.SaveProfile());
         Button(uiMenu.transform, "BtnProfile", () => sp.ShowProfile());
+
+        // The windows are drawn over the menu, the coin display over them, and messages over all.
+        foreach (GameObject w in new[] { exit, coinShop, gemShop, lowCoin, lowGem, characters, rate, profile, uiCoinGem })
+            w.transform.SetAsLastSibling();
+        canvas.transform.Find("MSGBox").SetAsLastSibling();
     }
 
     static void MissionMap()

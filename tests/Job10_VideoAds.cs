@@ -24,6 +24,7 @@ public class Job10_VideoAds : GameTest
         Assert.NotEqual(coinAd, TapsellControl.ad_GetCoin);
 
         Assert.True(Runner.Click("BtnAction"));
+        Runner.Key(KeyCode.Escape);
         Assert.True(Runner.Click("BtnRides"));
         Runner.Wait(1);
         string rideAd = TapsellControl.ad_UnlockDevice;

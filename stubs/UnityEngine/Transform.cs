@@ -72,6 +72,13 @@ namespace UnityEngine
             return children[index];
         }
 
+        public void SetAsLastSibling()
+        {
+            if (parentTransform == null) return;
+            parentTransform.children.Remove(this);
+            parentTransform.children.Add(this);
+        }
+
         public Transform Find(string name)
         {
             foreach (Transform c in children)
