@@ -202,7 +202,9 @@ public class mainEventsStart : MonoBehaviour
             {
                 PublicDataControl.PDC.AddGem(aw.Amount);
                 PublicDataControl.PDC.Save();
-                ShowCG.Instance.Refresh();
+                // The coin and gem display may not be shown yet; it reads the balance when it is.
+                if (ShowCG.Instance != null)
+                    ShowCG.Instance.Refresh();
             }
             aw.Consume = true;
             aw.Save();

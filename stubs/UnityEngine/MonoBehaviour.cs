@@ -102,7 +102,9 @@ namespace UnityEngine
         internal bool Ready()
         {
             if (waitingFor is AsyncOperation op) return op.isDone;
-            if (waitingFor is WWW w) return w.isDone;
+            // The frames run faster than real time: a request in flight is waited for (5 s at most),
+            // so it is answered on the next frame, as on a fast network.
+            if (waitingFor is WWW w) return w.isDone || w.WaitDone(5000);
             if (waitingFor is WaitForSeconds s) return Time.time >= s.until;
             if (waitingFor is Coroutine c) return !Engine.coroutines.Contains(c);
             return true;

@@ -51,6 +51,9 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Waits for the answer, at most that long; true when it has come.</summary>
+        internal bool WaitDone(int milliseconds) { return task.Wait(milliseconds); }
+
         public void Dispose() { }
     }
 }
