@@ -376,8 +376,9 @@ public class mainEventsStart : MonoBehaviour
         }
     }
     /// <summary>
-    /// Turning a ride on clears Use on every other ride, so at most one ride is in use; turning it
-    /// off leaves no ride selected (-1).
+    /// Turning a ride on clears Use on every other ride, so at most one ride is in use; turning the
+    /// ride in use off leaves no ride selected (-1). createRideShow sets the toggle for each ride it
+    /// shows, which also lands here: a ride not in use turned off keeps the selection.
     /// </summary>
     void UseChangeValue(bool s)
     {
@@ -397,7 +398,8 @@ public class mainEventsStart : MonoBehaviour
         else
         {
             RidesShow[currentRide].Use = s;
-            initGame.RideIndex = -1;
+            if ((int)initGame.RideIndex == currentRide)
+                initGame.RideIndex = -1;
             RidesShow[currentRide].Save();
         }
     }
