@@ -88,8 +88,8 @@ public static partial class Scenes
         });
     }
 
-    /// <summary>The coin and gem display with its shop buttons.</summary>
-    static ShowCG CoinGem(Transform parent, Button[] toCoinWithBack = null, Button[] toGemWithBack = null)
+    /// <summary>The coin and gem display, with its shop buttons where the scene has the shops.</summary>
+    static ShowCG CoinGem(Transform parent, bool shops, Button[] toCoinWithBack = null, Button[] toGemWithBack = null, Button[] back = null)
     {
         GameObject ui = UI("UICoinGem", parent);
         return Add<ShowCG>(ui, s =>
@@ -97,11 +97,11 @@ public static partial class Scenes
             s.CurrentScale = Scale._100;
             s.txtCoin = Text(ui.transform, "Coins");
             s.txtGem = Text(ui.transform, "Gems");
-            s.btnGotoCoin = new[] { Button(ui.transform, "BtnCoinShop") };
-            s.btnGotoGem = new[] { Button(ui.transform, "BtnGemShop") };
+            s.btnGotoCoin = shops ? new[] { Button(ui.transform, "BtnCoinShop") } : new Button[0];
+            s.btnGotoGem = shops ? new[] { Button(ui.transform, "BtnGemShop") } : new Button[0];
             s.btnGotoCoinWithBack = toCoinWithBack ?? new Button[0];
             s.btnGotoGemWithBack = toGemWithBack ?? new Button[0];
-            s.btnBack = new Button[0];
+            s.btnBack = back ?? new Button[0];
         });
     }
 
@@ -142,9 +142,10 @@ public static partial class Scenes
         GameObject rate = Window(swc, "Rate", canvas.transform);
         Text(rate.transform, "RateQuestion", "به بازی امتیاز می دهید؟");
 
-        ShowCG cg = CoinGem(canvas.transform,
+        ShowCG cg = CoinGem(canvas.transform, true,
             new[] { Button(lowCoin.transform, "BtnToCoinShop") },
-            new[] { Button(lowGem.transform, "BtnToGemShop") });
+            new[] { Button(lowGem.transform, "BtnToGemShop") },
+            new[] { Button(coinShop.transform, "BtnCloseCoin"), Button(gemShop.transform, "BtnCloseGem") });
         GameObject uiCoinGem = cg.gameObject;
         uiCoinGem.SetActive(false);
         MessageBox(swc, canvas.transform);
@@ -302,7 +303,7 @@ public static partial class Scenes
         Banner();
         SceneAndWindowController swc = Windows(OurScenes.Start, string.Empty);
         GameObject canvas = UI("Canvas", null);
-        CoinGem(canvas.transform);
+        CoinGem(canvas.transform, false);
         GameObject scroll = UI("MissionScroll", canvas.transform);
         GameObject distance = UI("GoalDistance", canvas.transform);
         GameObject coins = UI("GoalCoins", canvas.transform);

@@ -1,0 +1,145 @@
+// Job 2: the first start's balance, the encrypted saves read back the same, and a restart shows the
+// same balances.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job02_Wallet : GameTest
+{
+    /// <summary>What a restart of the host does to the preferences: they are read again from their file.</summary>
+    static void Restart()
+    {
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath;
+    }
+
+    [Fact]
+    public void TheFirstStartHoldsFiveCoinsAndARestartShowsWhatWasSpent()
+    {
+        ToMenu();
+        Assert.Equal(5, PublicDataControl.PDC.Coin, 6);
+        Assert.Equal(0.4, PublicDataControl.PDC.Gem, 6);
+        Assert.Equal("500", ShowCG.Instance.txtCoin.text);
+        Assert.Equal("40", ShowCG.Instance.txtGem.text);
+        Runner.Click("BtnRides");
+        Runner.Wait(1);
+        Runner.Click("BtnNextRide");
+        Assert.True(Runner.Click("BtnBuyRide"));
+        Assert.Equal("200", ShowCG.Instance.txtCoin.text);
+        Restart();
+        ToMenu();
+        Assert.Equal("200", ShowCG.Instance.txtCoin.text);
+        Assert.Equal("40", ShowCG.Instance.txtGem.text);
+        Assert.Contains("coins: 200  gems: 40", Runner.Show());
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void EverySaveReadsBackTheSameAfterARestart()
+    {
+        new PublicDataControl { Coin = 12.34, Gem = 0.56, HS = 789, GameCount = 3, setComment = true }.Save();
+        new History { BestScore = 10, TotalMeter = 20, TotalCoin = 30, TotalGem = 40, BestMeter = 50, SaveInServer = true }.Save();
+        new Award { ID = 7, Amount = 20, Consume = true, Desc = "جایزه {0}" }.Save();
+        new Profile { UserName = "علی", Email = "a@b.c", SendToServer = true }.Save();
+        new HistoryBuy { History = "gems_small,gems_large,", SendToServer = true }.Save();
+        new RideInformation { Name = "Ride1", Description = "اسب", Buy = true, Use = true }.Save();
+        Restart();
+        PublicDataControl pdc = new PublicDataControl();
+        pdc.Reload();
+        Assert.Equal(new object[] { 12.34, 0.56, 789.0, 3, true }, new object[] { Math.Round(pdc.Coin, 9), Math.Round(pdc.Gem, 9), pdc.HS, pdc.GameCount, pdc.setComment });
+        History h = new History();
+        h.Reload();
+        Assert.Equal("10;20;30;40;50;True;", h.ToString());
+        Award a = new Award();
+        a.Relaod();
+        Assert.Equal("7;20;True;جایزه {0};", a.ToString());
+        Profile p = new Profile();
+        p.Relaod();
+        Assert.Equal("علی;a@b.c;True;", p.ToString());
+        HistoryBuy b = new HistoryBuy();
+        b.Relaod();
+        Assert.Equal("gems_small,gems_large,;True", b.ToString());
+        RideInformation r = new RideInformation { Name = "Ride1" };
+        r.Reload();
+        Assert.True(r.Buy && r.Use);
+        Assert.DoesNotContain(PlayerPrefs.GetString("ProfileRunner".Encrypt()), "علی");
+    }
+
+    [Theory]
+    [InlineData(Scale._1, 3.0, 3, 1.0)]
+    [InlineData(Scale._10, 0.4, 4, 0.1)]
+    [InlineData(Scale._100, 0.4, 40, 0.01)]
+    [InlineData(Scale._1000, 5.0, 5000, 0.001)]
+    [InlineData(Scale._10000, 0.4, 4000, 0.0001)]
+    public void TheBalanceIsShownAtTheScale(Scale scale, double gem, int shown, double unit)
+    {
+        PublicDataControl pdc = new PublicDataControl { CurrentScale = scale, Coin = 1, Gem = gem };
+        Assert.Equal(shown, pdc.GetGemReal());
+        Assert.Equal(gem, pdc.RealScaleToCurrentScale(shown), 9);
+        pdc.AddCoin(4);
+        Assert.Equal(1 + 4 * unit, pdc.Coin, 9);
+        pdc.AddGem(-shown);
+        Assert.Equal(0, pdc.GetGemReal());
+    }
+
+    [Theory]
+    [InlineData(0f)]
+    [InlineData(100f)]
+    [InlineData(-1f)]
+    [InlineData(1234.5f)]
+    public void ASealedFloatHoldsItsValueUnderAnOffsetAndReadsItBack(float v)
+    {
+        SealedFloat s = v;
+        Assert.NotEqual(v.ToString(), s.ToStringAll().Split(';')[2]);
+        Assert.Equal(v, (float)s);
+        s++;
+        s = s + 2.5f;
+        s--;
+        Assert.Equal(v + 2.5f, (float)s, 3);
+        s.Save("Sealed");
+        Restart();
+        SealedFloat r = 7f;
+        r.Load("Sealed");
+        Assert.Equal(v + 2.5f, (float)r, 3);
+        SealedFloat none = 7f;
+        none.Load("NeverSaved");
+        Assert.Equal(7f, (float)none);
+        Assert.Equal(0f, (float)default(SealedFloat));
+    }
+
+    [Theory]
+    [InlineData("")]
+    [InlineData("5;0.4;0;0;1;False;False;")]
+    [InlineData("شما {0} جم جایزه گرفتید")]
+    public void EncryptorRoundTripsAndRefusesTextItDidNotMake(string text)
+    {
+        string cipher = text.Encrypt();
+        Assert.Equal(cipher, Encryptor.Encrypt(text));
+        Assert.NotEqual(text, cipher);
+        Assert.Equal(text, cipher.Decrypt());
+        Assert.ThrowsAny<Exception>(() => ("x" + cipher).Decrypt());
+        Assert.ThrowsAny<Exception>(() => cipher.Substring(4).Decrypt());
+        string p = Encryptor.Encode(text);
+        Assert.Equal(64, p.Length);
+        Assert.True(p.All(Uri.IsHexDigit));
+        Assert.NotEqual(p, Encryptor.Encode(text + "."));
+    }
+
+    [Theory]
+    [InlineData("not a cipher text")]
+    [InlineData("AAAAAAAAAAAAAAAAAAAAAA==")]
+    [InlineData("abc")]
+    public void ATamperedSaveReadsBackAsZero(string tampered)
+    {
+        42.Save("Count");
+        4.5f.Save("Rate");
+        Assert.Equal(42, 0.Load("Count"));
+        Assert.Equal(4.5f, 0f.Load("Rate"));
+        string value = tampered == "abc" ? tampered.Encrypt() : tampered;
+        PlayerPrefs.SetString("Count".Encrypt(), value);
+        PlayerPrefs.SetString("Rate".Encrypt(), value);
+        Assert.Equal(0, 0.Load("Count"));
+        Assert.Equal(0f, 0f.Load("Rate"));
+        Assert.Equal(0, 0.Load("Missing"));
+    }
+}
