@@ -1,0 +1,96 @@
+// Job 6: gems into coins, the free-coin video, the gem store (unpaid), and awards saved or handed
+// out by the server.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job06_CoinsGems : GameTest
+{
+    static string Message()
+    {
+        return MSGBox.Instance.txtShow.text.Replace("\r\n", " ");
+    }
+
+    [Fact]
+    public void AServerAwardThenGemsIntoCoinsAFreeVideoAndAnUnpaidGemPack()
+    {
+        GameServer server = StartServer("5;20;شما {0} جم جایزه گرفتید");
+        ToMenu();
+        Assert.Equal("MSGBox", SceneAndWindowController.Instance.ActiveWindow());
+        Assert.Equal("شما 20 جم جایزه گرفتید".faConvert(), Message());
+        Assert.Equal("60", ShowCG.Instance.txtGem.text);
+        Assert.Contains(server.Records, r => r.Action == "AwardsDeliverGet" && r.Data.Decrypt() == "5");
+        Assert.True(Runner.Click("BtnAction"));
+        Assert.True(Runner.Click("BtnCoinShop"));
+        Assert.True(Runner.Click("BtnGem2Coin0"));
+        Assert.Equal("10", ShowCG.Instance.txtGem.text);
+        Assert.Equal("3,500", ShowCG.Instance.txtCoin.text);
+        Assert.Contains("50", Message());
+        Assert.Contains("3,000", Message());
+        Assert.True(Runner.Click("BtnAction"));
+        Assert.Equal("Coin", SceneAndWindowController.Instance.ActiveWindow());
+        Assert.True(Runner.Click("BtnFreeCoin"));
+        Assert.Equal("3,600", ShowCG.Instance.txtCoin.text);
+        Assert.Contains("100", Message());
+        Assert.True(Runner.Click("BtnAction"));
+        Assert.True(Runner.Click("BtnGemShop"));
+        Assert.True(Runner.Click("BtnBuyGem0"));
+        Assert.Equal("خرید انجام نشد".faConvert(), Message());
+        Assert.Equal("gems_small", BillingStore.Requests.Last());
+        Assert.Equal(0.1, PublicDataControl.PDC.Gem, 6);
+        ToMenu();
+        Assert.Equal(0.1, PublicDataControl.PDC.Gem, 6);
+        Assert.Equal(36, PublicDataControl.PDC.Coin, 6);
+        Assert.Equal("", SceneAndWindowController.Instance.ActiveWindow());
+        Assert.Empty(Errors);
+    }
+
+    [Theory]
+    [InlineData(0, 0.5, 30)]
+    [InlineData(1, 1.0, 70)]
+    [InlineData(2, 2.0, 160)]
+    [InlineData(3, 5.0, 450)]
+    public void GemsTurnIntoCoinsOnlyWhenThereAreEnough(int index, double gems, double coins)
+    {
+        ToMenu();
+        PublicDataControl.PDC.Gem = gems - 0.01;
+        mainEventsStart.Instance.ConvertGem2Coin(index);
+        Assert.Equal("LowGem", SceneAndWindowController.Instance.ActiveWindow());
+        Assert.Equal(5, PublicDataControl.PDC.Coin, 6);
+        SceneAndWindowController.Instance.Back();
+        PublicDataControl.PDC.Gem = gems;
+        mainEventsStart.Instance.ConvertGem2Coin(index);
+        Assert.Equal("MSGBox", SceneAndWindowController.Instance.ActiveWindow());
+        Assert.Equal(0, PublicDataControl.PDC.GetGemReal());
+        Assert.Equal(5 + coins, PublicDataControl.PDC.Coin, 6);
+    }
+
+    [Fact]
+    public void ASavedAwardIsAddedOnce()
+    {
+        GameServer server = StartServer();
+        new Award { ID = 9, Amount = 15, Desc = "" }.Save();
+        ToMenu();
+        Assert.Equal("55", ShowCG.Instance.txtGem.text);
+        Assert.Contains(server.Records, r => r.Action == "AwardsDeliverGet" && r.Data.Decrypt() == "9");
+        Assert.Equal("", SceneAndWindowController.Instance.ActiveWindow());
+        ToMenu();
+        Assert.Equal("55", ShowCG.Instance.txtGem.text);
+    }
+
+    [Fact]
+    public void APaidGemPackAddsItsGemsAndIsSent()
+    {
+        GameServer server = StartServer();
+        BillingStore.SetPaidForTests(true);
+        ToMenu();
+        Runner.Click("BtnGemShop");
+        Assert.True(Runner.Click("BtnBuyGem1"));
+        Runner.Wait(0.1f);
+        Assert.Equal("290", ShowCG.Instance.txtGem.text);
+        HistoryBuy h = new HistoryBuy();
+        h.Relaod();
+        Assert.Equal("gems_medium,", h.History);
+        Assert.Contains(server.Records, r => r.Action == "HistoryBuy" && r.Data.Decrypt().StartsWith("gems_medium,") && r.Data.Decrypt().EndsWith(";290"));
+    }
+}

@@ -1,0 +1,54 @@
+// Job 7: the character shop: buying, choosing an owned character, and what the choice gives a run.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job07_CharacterShop : GameTest
+{
+    static charControl Shop()
+    {
+        return SceneAndWindowController.Instance.InnerWindow.Single(w => w.RootName == "Characters").Window.GetComponent<charControl>();
+    }
+
+    [Fact]
+    public void BuyingACharacterUnlocksAndSelectsItForTheNextRun()
+    {
+        ToMenu();
+        Assert.True(Runner.Click("BtnCharacters"));
+        Assert.True(Runner.Click("BtnBuyCharProfessional"));
+        Assert.Equal("LowCoin", SceneAndWindowController.Instance.ActiveWindow());
+        Assert.Equal(5, PublicDataControl.PDC.Coin, 6);
+        Runner.Key(KeyCode.Escape);
+        Assert.True(Runner.Click("BtnBuyCharStandard"));
+        Assert.Equal("200", ShowCG.Instance.txtCoin.text);
+        Assert.False(Runner.Click("BtnBuyCharStandard"));
+        charControl shop = Shop();
+        Assert.Equal(1, (int)shop.Selected);
+        Assert.True(Runner.Click("TglCharProfessional"));
+        shop.ChangePlayer(0);
+        Assert.Equal(1, (int)shop.Selected);
+        ToMenu();
+        Runner.Click("BtnCharacters");
+        Assert.False(Shop().Players[1].gPrice.activeSelf);
+        Assert.True(Shop().Players[2].imgLock.gameObject.activeSelf);
+        StartMission(0);
+        Assert.Equal(PackageTypes.Standard, (int)gp.Instance.pIndex);
+        Assert.Equal("PlayerStandard(Clone)", gp.Instance.Player.name);
+        Assert.Empty(Errors);
+    }
+
+    [Theory]
+    [InlineData(PackageTypes.Star, 502)]
+    [InlineData(PackageTypes.Standard, 504)]
+    [InlineData(PackageTypes.Professional, 506)]
+    public void TheCharacterPicksTheCoinBonusOfARun(int character, int coins)
+    {
+        Build.Sealed(character).Save("PlayerSel");
+        StartMission(0);
+        MovementControl.Instance.AddCoin();
+        MovementControl.Instance.AddCoin();
+        MovementControl.Instance.SaveAchievements();
+        Assert.Equal(coins, PublicDataControl.PDC.GetCoinReal());
+        Assert.Equal("Player" + new[] { "Star", "Standard", "Professional" }[character] + "(Clone)", gp.Instance.Player.name);
+    }
+}
