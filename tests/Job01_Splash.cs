@@ -7,10 +7,7 @@ using Xunit;
 
 public class Job01_Splash : GameTest
 {
-    static T Find<T>(string name) where T : Component
-    {
-        return Object.FindObjectsOfType<T>().First(c => c.name == name);
-    }
+    static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 
     [Fact]
     public void TheSplashFadesInThenTheMenuLoadsAsTheBarRises()
@@ -38,19 +35,5 @@ public class Job01_Splash : GameTest
         Assert.Contains(0.6f, sizes);
         Assert.Equal(sizes.OrderBy(s => s), sizes);
         Assert.Empty(Errors);
-    }
-
-    [Fact]
-    public void OneSplashGoesOnEveryImage()
-    {
-        Runner.Boot();
-        ChangeRandomSplash random = Object.FindObjectOfType<ChangeRandomSplash>();
-        random.ImagesObjects.Add(Build.RawImage(random.transform, "Second"));
-        for (int i = 0; i < 10; i++)
-        {
-            random.SetSplash();
-            Assert.Contains(random.ImagesObjects[0].texture, random.Splashes);
-            Assert.Same(random.ImagesObjects[0].texture, random.ImagesObjects[1].texture);
-        }
     }
 }

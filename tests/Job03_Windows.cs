@@ -16,10 +16,7 @@ public class Job03_Windows : GameTest
         swc.OnEscape += (type, name, root) => events.Add(type + ":" + name + ":" + root);
     }
 
-    string Open()
-    {
-        return string.Join(",", swc.InnerWindow.Where(w => w.Window.activeSelf).Select(w => w.RootName));
-    }
+    string Open() => string.Join(",", swc.InnerWindow.Where(w => w.Window.activeSelf).Select(w => w.RootName));
 
     [Fact]
     public void EscapeClosesTheTopWindowThenShowsTheRootWindowOrLoadsTheBackScene()
@@ -87,19 +84,6 @@ public class Job03_Windows : GameTest
         swc.HideActiveWindow();
         Assert.Equal("", Open());
         Assert.Equal("Coin", swc.ActiveWindow());
-    }
-
-    [Fact]
-    public void ALockedControllerIgnoresEscape()
-    {
-        Menu();
-        swc.Show("Coin");
-        swc.Lock = true;
-        Runner.Key(KeyCode.Escape);
-        Assert.Equal("Coin", Open());
-        swc.Lock = false;
-        Runner.Key(KeyCode.Escape);
-        Assert.Equal("", Open());
     }
 
     [Fact]

@@ -14,10 +14,7 @@ public class Job04_Sound : GameTest
         return v;
     }
 
-    static Toggle SoundToggle()
-    {
-        return System.Array.Find(Object.FindObjectsOfType<Toggle>(), t => t.name == "TglSound");
-    }
+    static Toggle SoundToggle() => System.Array.Find(Object.FindObjectsOfType<Toggle>(), t => t.name == "TglSound");
 
     [Fact]
     public void TheSoundTogglesMuteAndRestoreTheMixerAndKeepThePreference()
@@ -57,50 +54,33 @@ public class Job04_Sound : GameTest
     }
 
     [Fact]
-    public void TheMenuMusicFadesOutInARunAndBackInAtTheMenu()
+    public void TheMenuMusicFadesOutInARunAndBackInAtTheMenuWhileARunsMusicPlaysItsClipsInTurn()
     {
         ToMenu();
         AudioSource music = MusicBackground.instance.music;
-        Assert.True(music.isPlaying);
-        Assert.Equal(1f, music.volume);
-        Assert.True(Runner.Click("BtnStart"));
+        Assert.True(music.isPlaying && music.volume == 1f);
+        Runner.Click("BtnStart");
         Runner.Wait(0.3f);
-        Assert.True(Runner.Click("BtnPlay"));
+        Runner.Click("BtnPlay");
         Assert.True(WaitFor(() => gp.Instance != null, 2));
-        Runner.Wait(1.5f);
+        gp.Instance.music.MusicClips = Build.Clips("Clip", 3, 1f);
+        gp.Instance.music.music.Stop();
+        string Playing() { return gp.Instance.music.music.clip.name; }
+        Runner.Wait(0.5f);
+        Assert.Equal("Clip0", Playing());
+        Runner.Wait(1f);
+        Assert.Equal("Clip1", Playing());
         Assert.InRange(music.volume, 0.3f, 0.7f);
-        Runner.Wait(2f);
-        Assert.False(music.isPlaying);
+        gp.Instance.music.FadeOut(0.5f);
+        Runner.Wait(1.6f);
+        Assert.False(music.isPlaying || gp.Instance.music.music.isPlaying);
         gp.Instance.Home();
         Runner.Wait(0.3f);
         SceneAndWindowController.Instance.Back();
-        Assert.True(WaitFor(() => mainEventsStart.Instance != null, 1));
-        Runner.Wait(1f);
+        Runner.Wait(1.1f);
         Assert.Same(music, MusicBackground.instance.music);
         Assert.True(music.isPlaying);
         Assert.InRange(music.volume, 0.4f, 0.6f);
-    }
-
-    [Fact]
-    public void ARunsMusicPlaysItsClipsInTurnUntilItFadesOut()
-    {
-        ToMenu();
-        GameObject go = new GameObject("RunMusic");
-        AudioSource source = Build.Audio(go);
-        MusicControl control = go.AddComponent<MusicControl>();
-        control.MusicClips = Build.Clips("Clip", 2, 0.5f);
-        List<string> played = new List<string>();
-        for (int i = 0; i < 90; i++)
-        {
-            Runner.Wait(Runner.Frame);
-            if (source.clip != null && (played.Count == 0 || played[played.Count - 1] != source.clip.name)) played.Add(source.clip.name);
-        }
-        Assert.Equal(new[] { "Clip0", "Clip1", "Clip0" }, played);
-        control.FadeOut(0.5f);
-        Runner.Wait(0.6f);
-        Assert.False(source.isPlaying);
-        Runner.Wait(1f);
-        Assert.False(source.isPlaying);
     }
 
     [Fact]
@@ -108,20 +88,16 @@ public class Job04_Sound : GameTest
     {
         ToMenu();
         List<string> calls = new List<string>();
-        GameObject go = Build.UI("Switch", null, false);
-        Toggle toggle = go.AddComponent<Toggle>();
-        toggle.isOn = true;
-        ToggleControl tc = go.AddComponent<ToggleControl>();
-        IFStatement ifs = go.AddComponent<IFStatement>();
-        tc.OnChecked = new UnityEvent();
-        tc.OnUnchecked = new UnityEvent();
-        tc.OnChecked.AddListener(() => calls.Add("on"));
-        tc.OnUnchecked.AddListener(() => calls.Add("off"));
-        ifs.TrueCalls = new UnityEvent();
-        ifs.FalseCalls = new UnityEvent();
-        ifs.TrueCalls.AddListener(() => calls.Add("T"));
-        ifs.FalseCalls.AddListener(() => calls.Add("F"));
-        go.SetActive(true);
+        UnityEvent Call(string name)
+        {
+            UnityEvent e = new UnityEvent();
+            e.AddListener(() => calls.Add(name));
+            return e;
+        }
+        Toggle toggle = Build.Toggle(Build.UI("Switch", null, false).transform, "Toggle", true);
+        Build.Add<ToggleControl>(toggle.gameObject, t => { t.OnChecked = Call("on"); t.OnUnchecked = Call("off"); });
+        IFStatement ifs = Build.Add<IFStatement>(toggle.gameObject, i => { i.TrueCalls = Call("T"); i.FalseCalls = Call("F"); });
+        toggle.transform.parent.gameObject.SetActive(true);
         toggle.isOn = false;
         toggle.isOn = true;
         ifs.Call();

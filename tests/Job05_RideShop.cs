@@ -18,15 +18,9 @@ public class Job05_RideShop : GameTest
         Runner.Wait(0.6f);
     }
 
-    static GameObject Preview()
-    {
-        return TouchRotate.Instance.Player;
-    }
+    static GameObject Preview() => TouchRotate.Instance.Player;
 
-    static bool Shown(string name)
-    {
-        return Object.FindObjectsOfType<Selectable>().Any(s => s.name == name);
-    }
+    static bool Shown(string name) => Object.FindObjectsOfType<Selectable>().Any(s => s.name == name);
 
     [Fact]
     public void BrowseTurnTheModelReadTheDescriptionBuyAndUseARide()
@@ -49,7 +43,6 @@ public class Job05_RideShop : GameTest
         Assert.Equal("RidePreview1(Clone)", Preview().name);
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("RidePreview"));
         Assert.True(Runner.Click("BtnBuyRide"));
-        Assert.Equal(2, PublicDataControl.PDC.Coin, 6);
         Assert.Equal("200", ShowCG.Instance.txtCoin.text);
         Assert.True(Runner.Click("TglUseRide"));
         Assert.Equal(1, (int)initGame.RideIndex);

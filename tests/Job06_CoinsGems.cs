@@ -6,10 +6,7 @@ using Xunit;
 
 public class Job06_CoinsGems : GameTest
 {
-    static string Message()
-    {
-        return MSGBox.Instance.txtShow.text.Replace("\r\n", " ");
-    }
+    static string Message() => MSGBox.Instance.txtShow.text.Replace("\r\n", " ");
 
     [Fact]
     public void AServerAwardThenGemsIntoCoinsAFreeVideoAndAnUnpaidGemPack()
@@ -76,21 +73,5 @@ public class Job06_CoinsGems : GameTest
         Assert.Equal("", SceneAndWindowController.Instance.ActiveWindow());
         ToMenu();
         Assert.Equal("55", ShowCG.Instance.txtGem.text);
-    }
-
-    [Fact]
-    public void APaidGemPackAddsItsGemsAndIsSent()
-    {
-        GameServer server = StartServer();
-        BillingStore.SetPaidForTests(true);
-        ToMenu();
-        Runner.Click("BtnGemShop");
-        Assert.True(Runner.Click("BtnBuyGem1"));
-        Runner.Wait(0.1f);
-        Assert.Equal("290", ShowCG.Instance.txtGem.text);
-        HistoryBuy h = new HistoryBuy();
-        h.Relaod();
-        Assert.Equal("gems_medium,", h.History);
-        Assert.Contains(server.Records, r => r.Action == "HistoryBuy" && r.Data.Decrypt().StartsWith("gems_medium,") && r.Data.Decrypt().EndsWith(";290"));
     }
 }

@@ -5,10 +5,7 @@ using Xunit;
 
 public class Job07_CharacterShop : GameTest
 {
-    static charControl Shop()
-    {
-        return SceneAndWindowController.Instance.InnerWindow.Single(w => w.RootName == "Characters").Window.GetComponent<charControl>();
-    }
+    static charControl Shop() => SceneAndWindowController.Instance.InnerWindow.Single(w => w.RootName == "Characters").Window.GetComponent<charControl>();
 
     [Fact]
     public void BuyingACharacterUnlocksAndSelectsItForTheNextRun()

@@ -7,10 +7,7 @@ using Xunit;
 
 public class Job08_MissionMap : GameTest
 {
-    static ML Map()
-    {
-        return Object.FindObjectOfType<ML>();
-    }
+    static ML Map() => Object.FindObjectOfType<ML>();
 
     static void Map(string completed)
     {
