@@ -80,6 +80,7 @@ public class Job02_Wallet : GameTest
     public void ASealedFloatHoldsItsValueUnderAnOffsetAndReadsItBack(float v)
     {
         SealedFloat s = v;
+        s.FakeValue = 999f;
         Assert.Equal(v, (float)s);
         s++;
         s = s + 2.5f;
