@@ -45,6 +45,8 @@ public static class Program
                 if (line != null) Console.WriteLine("> " + line);
             }
             while (line != null && Runner.Run(line));
+            // The engine writes the preferences when the application quits.
+            PlayerPrefs.Save();
         }
         return 0;
     }
