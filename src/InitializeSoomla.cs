@@ -17,8 +17,7 @@ public class InitializeSoomla : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-            Instance = null;
+        Instance = null;
     }
 
     /// <summary>
@@ -27,35 +26,21 @@ public class InitializeSoomla : MonoBehaviour
     /// </summary>
     public void BuyGem(int type)
     {
-        if (ProductIds == null || Gems == null || type < 0 || type >= ProductIds.Length || type >= Gems.Length)
-        {
-            Debug.LogError("No gem pack " + type);
-            return;
-        }
         string productId = ProductIds[type];
         if (!BillingStore.Purchase(productId))
         {
-            if (MSGBox.Instance != null)
+            MSGBox.Instance.Show("خرید انجام نشد");
+            MSGBox.Instance.ShowButton("تایید");
+            MSGBox.Instance.SetAction(() =>
             {
-                MSGBox.Instance.Show("خرید انجام نشد");
-                MSGBox.Instance.ShowButton("تایید");
-                MSGBox.Instance.SetAction(() =>
-                {
-                    SceneAndWindowController.Instance.Back();
-                });
-            }
+                SceneAndWindowController.Instance.Back();
+            });
             return;
         }
 
-        if (PublicDataControl.PDC == null)
-        {
-            PublicDataControl pdc = new PublicDataControl();
-            pdc.Reload();
-        }
         PublicDataControl.PDC.AddGem(Gems[type]);
         PublicDataControl.PDC.Save();
-        if (ShowCG.Instance != null)
-            ShowCG.Instance.Refresh();
+        ShowCG.Instance.Refresh();
 
         // The history is split on ';' when read back, so purchases are kept apart by ','.
         HistoryBuy h = new HistoryBuy();
@@ -63,7 +48,6 @@ public class InitializeSoomla : MonoBehaviour
         h.History += productId + ",";
         h.SendToServer = false;
         h.Save();
-        if (SaveInServer.Instance != null)
-            SaveInServer.Instance.SaveBuyGem();
+        SaveInServer.Instance.SaveBuyGem();
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -25,8 +24,7 @@ public class SetRate : MonoBehaviour
 
     void OnDestroy()
     {
-        if (Instance == this)
-            Instance = null;
+        Instance = null;
     }
 
     /// <summary>
@@ -34,11 +32,9 @@ public class SetRate : MonoBehaviour
     /// </summary>
     public void Inc()
     {
-        PublicDataControl pdc = GetData();
-        pdc.GameCount++;
-        pdc.Save();
-        if (!pdc.setComment && EveryStarts > 0 && pdc.GameCount % EveryStarts == 0
-            && SceneAndWindowController.Instance != null)
+        PublicDataControl.PDC.GameCount++;
+        PublicDataControl.PDC.Save();
+        if (!PublicDataControl.PDC.setComment && PublicDataControl.PDC.GameCount % EveryStarts == 0)
         {
             SceneAndWindowController.Instance.Show(WindowName);
         }
@@ -49,44 +45,14 @@ public class SetRate : MonoBehaviour
     /// </summary>
     public void Rate()
     {
-        if (comment != null)
-        {
-            try
-            {
-                comment.setComment();
-            }
-            catch (Exception e)
-            {
-                Debug.Log("Rating page could not be opened: " + e.Message);
-            }
-        }
-        PublicDataControl pdc = GetData();
-        pdc.setComment = true;
-        pdc.Save();
-        Close();
+        comment.setComment();
+        PublicDataControl.PDC.setComment = true;
+        PublicDataControl.PDC.Save();
+        SceneAndWindowController.Instance.Back();
     }
 
-    /// <summary>
-    /// Closes the window; it opens again after EveryStarts more starts.
-    /// </summary>
     public void Later()
     {
-        Close();
-    }
-
-    void Close()
-    {
-        if (SceneAndWindowController.Instance != null)
-            SceneAndWindowController.Instance.Back();
-    }
-
-    static PublicDataControl GetData()
-    {
-        if (PublicDataControl.PDC == null)
-        {
-            PublicDataControl pdc = new PublicDataControl();
-            pdc.Reload();
-        }
-        return PublicDataControl.PDC;
+        SceneAndWindowController.Instance.Back();
     }
 }

@@ -2,8 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The tabs of the finish window. A disabled tab cannot be chosen; when it was the chosen one, the
-/// first tab still enabled is chosen instead.
+/// The tabs of the finish window. A disabled tab cannot be chosen.
 /// </summary>
 public class Tabs : MonoBehaviour
 {
@@ -11,36 +10,11 @@ public class Tabs : MonoBehaviour
 
     public void DisableTab(int Index)
     {
-        Toggle tab = GetTab(Index);
-        if (tab == null)
-            return;
-        tab.interactable = false;
-        if (!tab.isOn)
-            return;
-        for (int i = 0; i < TabToggles.Length; i++)
-        {
-            Toggle other = TabToggles[i];
-            if (i != Index && other != null && other.interactable)
-            {
-                other.isOn = true;
-                tab.isOn = false;
-                return;
-            }
-        }
+        TabToggles[Index].interactable = false;
     }
 
     public void EnableTab(int Index)
     {
-        Toggle tab = GetTab(Index);
-        if (tab == null)
-            return;
-        tab.interactable = true;
-    }
-
-    Toggle GetTab(int Index)
-    {
-        if (TabToggles == null || Index < 0 || Index >= TabToggles.Length)
-            return null;
-        return TabToggles[Index];
+        TabToggles[Index].interactable = true;
     }
 }

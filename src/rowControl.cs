@@ -15,13 +15,8 @@ public class rowControl : MonoBehaviour
     /// </summary>
     public void SetText(params string[] text)
     {
-        if (text == null || Texts == null)
-            return;
         for (int i = 0; i < text.Length && i < Texts.Length; i++)
-        {
-            if (Texts[i] != null)
-                Texts[i].text = text[i];
-        }
+            Texts[i].text = text[i];
     }
 
     /// <summary>
@@ -29,12 +24,7 @@ public class rowControl : MonoBehaviour
     /// </summary>
     public void SetImage(Texture[] images)
     {
-        if (images == null || Images == null)
-            return;
         for (int i = 0; i < images.Length && i < Images.Length; i++)
-        {
-            if (Images[i] != null)
-                Images[i].texture = images[i];
-        }
+            Images[i].texture = images[i];
     }
 }
