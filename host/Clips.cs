@@ -111,3 +111,33 @@ public class BossClips : MonoBehaviour
         }
     }
 }
+
+/// <summary>
+/// The player's clips: the run clip starts the player's lines (FadeIn) when the run starts and,
+/// while the player runs on foot (Ride -1, Action 0, the animator playing), sends its two footstep
+/// events in turn.
+/// </summary>
+public class PlayerClips : MonoBehaviour
+{
+    public float StepTime = 0.2f;
+    public float LinesFade = 2f;
+    Animator anim;
+    float elapsed;
+    bool second;
+
+    void Start()
+    {
+        anim = GetComponent<Animator>();
+        SendMessage("FadeIn", LinesFade);
+    }
+
+    void Update()
+    {
+        if (!anim.enabled || anim.GetInteger("Ride") != -1 || anim.GetInteger("Action") != 0) return;
+        elapsed += Time.deltaTime;
+        if (elapsed < StepTime) return;
+        elapsed = 0;
+        SendMessage(second ? "PlayFootStep2" : "PlayFootStep1");
+        second = !second;
+    }
+}

@@ -8,10 +8,12 @@ using static Build;
 
 public static partial class Scenes
 {
-    static AAAnimation Panel(Transform parent, string name, int start = 0)
+    /// <summary>A panel that starts hidden: a goal panel shows by state 1, an end panel (success, fail) by state 0.</summary>
+    static AAAnimation Panel(Transform parent, string name, bool endPanel = false)
     {
         GameObject p = UI(name, parent);
-        return Anim(p, start, State("Hidden", new Vector2(0, -500), 0.2f), State("Shown", Vector2.zero, 0.2f));
+        AAAnimation.StatesInfo hidden = State("Hidden", new Vector2(0, -500), 0.2f), shown = State("Shown", Vector2.zero, 0.2f);
+        return endPanel ? Anim(p, 1, shown, hidden) : Anim(p, 0, hidden, shown);
     }
 
     static ClockControl Clock(Transform parent, string name, float seconds)
@@ -100,8 +102,8 @@ public static partial class Scenes
         AAAnimation goalTime = Panel(uiPlay.transform, "GoalTime");
         AAAnimation goalKeys = Panel(uiPlay.transform, "GoalKeys");
         AAAnimation goalItem = Panel(uiPlay.transform, "GoalItem");
-        AAAnimation success = Panel(canvas.transform, "SuccessAnimation", 1);
-        AAAnimation fail = Panel(canvas.transform, "FailAnimation", 1);
+        AAAnimation success = Panel(canvas.transform, "SuccessAnimation", true);
+        AAAnimation fail = Panel(canvas.transform, "FailAnimation", true);
         clockButton forghon = RideButton(uiPlay.transform, "Forghon", true);
         clockButton rideReuse = RideButton(uiPlay.transform, "RideReuse", false);
         Toggle soundPause;

@@ -131,6 +131,12 @@ public static class Prefabs
             b.ReShield = index == 2;
             b.ReshieldTime = 3f;
         });
+        if (index == 2)
+        {
+            // The camel speaks its own lines while it runs.
+            Audio(r);
+            Add<PlayerDialogShotor>(r, d => d.Dialogs = Clips("Shotor", 3, 1.5f).ToArray());
+        }
         return r;
     }
 
@@ -167,6 +173,8 @@ public static class Prefabs
             s.RidesSound = new RideSound[Rides.Length];
             for (int i = 0; i < Rides.Length; i++) s.RidesSound[i] = new RideSound { Sounds = Clips("Ride" + i, 1, 1f).ToArray() };
         });
+        Add<PlayerDialogControl>(p, d => d.Dialogs = Clips("Line", 3, 1.5f).ToArray());
+        Add<PlayerClips>(p);
         return p;
     }
 

@@ -151,6 +151,7 @@ public static class Runner
         var clickable = UnityEngine.Object.FindObjectsOfType<Selectable>().Where(s => (s is Button || s is Toggle) && Clickable(s))
             .Select(s => s is Toggle tg ? s.name + (tg.isOn ? "[on]" : "[off]") : s.name);
         sb.AppendLine("click: " + string.Join(", ", clickable));
+        sb.AppendLine("sounds: " + string.Join(", ", UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying).Select(a => a.clip.name)));
         if (PublicDataControl.PDC != null)
             sb.AppendLine("coins: " + PublicDataControl.PDC.GetCoinReal() + "  gems: " + PublicDataControl.PDC.GetGemReal());
         return sb.ToString().TrimEnd();

@@ -190,7 +190,7 @@ public static partial class Scenes
                 {
                     Name = RideNames[i],
                     RidesShow = Prefabs.RidePreviews[i],
-                    Description = new[] { "موتور سریع که دوبار می پرد", "اسب قوی با سپر", "بالگرد که با لمس بالا می رود" }[i],
+                    Description = new[] { "موتور سریع که دوبار می پرد", "شتر قوی با سپر", "بالگرد که با لمس بالا می رود" }[i],
                     Prices = new SellPrice { Type = Currency.Coin, Value = new[] { 2.0, 3.0, 10.0 }[i] },
                     reusePrice = 50f,
                     reuseTime = 5f,
@@ -375,24 +375,25 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The missions of the map: Distance, GetCoin, GetItem (with a boss that drops the keys) and a
-    /// longer Distance; for the endless mode, the same worlds with no goal.
+    /// The missions of the map, 0 to 40 (the next is opened while the index is below 40): Distance,
+    /// GetCoin and GetItem (with a boss that drops the keys) in turn, each Distance longer; for the
+    /// endless mode, the same worlds with no goal.
     /// </summary>
     public static List<MapNode> Missions(bool endless)
     {
         List<MapNode> list = new List<MapNode>();
-        GameType[] types = { GameType.Distance, GameType.GetCoin, GameType.GetItem, GameType.Distance };
-        for (int i = 0; i < types.Length; i++)
+        GameType[] types = { GameType.Distance, GameType.GetCoin, GameType.GetItem };
+        for (int i = 0; i <= 40; i++)
         {
             MapNode m = new MapNode
             {
                 Scene = "Play",
                 Music = Clips("RunMusic", 2, 60f),
-                GT = endless ? GameType.Endless : types[i],
+                GT = endless ? GameType.Endless : types[i % 3],
                 CoinCount = 5f,
                 CoinChance = 70f,
                 TotalTime = 60f,
-                Distance = i == 3 ? 400f : 150f,
+                Distance = 150f + 250f * (i / 3),
                 KeyCount = 2f,
                 ItemPrefab = Prefabs.Item,
                 ItemIcon = Sprite("Treasure"),
@@ -405,7 +406,7 @@ public static partial class Scenes
                 MeterToDayNight = 120f,
                 Bosses = new List<BossGenerate>()
             };
-            if (!endless && types[i] == GameType.GetItem)
+            if (!endless && types[i % 3] == GameType.GetItem)
                 m.Bosses.Add(new BossGenerate
                 {
                     Name = "Thief",

@@ -291,12 +291,12 @@ public class EnvironmentGenerator : MonoBehaviour {
 
 	public void SpeedUp () {
 		GameSpeed++;
-		txtSpeed.text = GameSpeed.ToString ();
+		txtSpeed.text = GameSpeed.ToString ("G7");
 	}
 
 	public void SpeedUp (float Amount) {
 		GameSpeed += Amount;
-		txtSpeed.text = GameSpeed.ToString ();
+		txtSpeed.text = GameSpeed.ToString ("G7");
 
 		// Finds the band whose speed is at or above the current speed and below the next entry.
 		// ObsPerSpeed must be sorted by Speed ascending; at or above the last entry nothing

@@ -531,6 +531,7 @@ public class MovementControl : MonoBehaviour {
             }
             
             Completed.Save("Mission" + string.Format("{0:00}", initGame.selectedMission));
+            initGame.Mission.Lock = Completed;
             // Item missions only set success, which stops Update. Other types open the finish
             // screen through Success().
             if (gp.Instance.GT == GameType.GetItem)
@@ -851,6 +852,7 @@ public class MovementControl : MonoBehaviour {
     /// </summary>
     public void Replay()
     {
+        Forghon.SetDisable();
         ReleaseRide();
         AddTimveVideo = 0;
         TapsellControl.Instance.Request(ZoneTapsel.When_Die);
@@ -869,7 +871,6 @@ public class MovementControl : MonoBehaviour {
         EnvironmentGenerator.Instance.Pause = false;
         die = 0;
         SceneAndWindowController.Instance.Back();
-        Forghon.SetDisable();
         Continue();
         EnvironmentGenerator.Instance.GetRecord();
     }

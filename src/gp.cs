@@ -271,6 +271,8 @@ public class gp : MonoBehaviour
 
         EnvironmentGenerator.Instance.createRecord = false;
 
+        if (initGame.Mission.Lock == 100)
+            Award = initGame.Mission.AwardRetry;
         // Resets every goal counter and the UI, so coin and key missions start fresh on retry.
         Fail = Success = 0;
         currentCoin = 0;

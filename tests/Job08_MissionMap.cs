@@ -39,15 +39,29 @@ public class Job08_MissionMap : GameTest
         Assert.Empty(Errors);
     }
 
-    [Theory]
-    [InlineData("", "1000", "MissionOpen,MissionOpen,MissionOpen")]
-    [InlineData("11", "1110", "MissionDone,MissionOpen,MissionOpen")]
-    [InlineData("1011", "1101", "MissionOpen,MissionDone,MissionDone")]
-    public void AMissionOpensOnceTheOneBeforeIsComplete(string completed, string open, string sprites)
+    [Fact]
+    public void AMissionOpensOnceTheOneBeforeIsComplete()
     {
-        Map(completed);
-        Assert.Equal(open, string.Concat(Map().MapsProprties.Select(m => m.MissionObject.interactable ? "1" : "0")));
-        Assert.Equal(sprites, string.Join(",", Map().MapsProprties.Skip(1).Select(m => m.MissionObject.GetComponent<Image>().sprite.name)));
+        Map("1011");
+        Assert.Equal("11011" + new string('0', 36), string.Concat(Map().MapsProprties.Select(m => m.MissionObject.interactable ? "1" : "0")));
+        Assert.Equal("MissionOpen,MissionDone,MissionDone,MissionOpen", string.Join(",", Map().MapsProprties.Skip(1).Take(4).Select(m => m.MissionObject.GetComponent<Image>().sprite.name)));
+    }
+
+    [Fact]
+    public void FinishingTheFourthMissionLeavesTheMapWorking()
+    {
+        Map("111");
+        StartMission(3);
+        EnvironmentGenerator.Instance.Meters = 399;
+        Assert.True(WaitFor(() => SceneAndWindowController.Instance.ActiveWindow() == "GameFinish", 1));
+        Assert.True(Runner.Click("BtnHomeFinish"));
+        Assert.True(WaitFor(() => Engine.ActiveScene == "Main", 1));
+        Runner.Wait(0.1f);
+        Assert.True(Map().MapsProprties[4].MissionObject.isOn);
+        Assert.True(Map().ParentGetCoin.activeSelf);
+        Assert.True(Runner.Click("BtnEndless"));
+        Assert.True(WaitFor(() => gp.Instance != null, 2));
+        Assert.Empty(Errors);
     }
 
     [Fact]

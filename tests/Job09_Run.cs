@@ -335,4 +335,27 @@ public class Job09_Run : GameTest
         Assert.False(Active("HelpPanel"));
         Assert.Empty(Errors);
     }
+
+    [Fact]
+    public void AReplayAfterACompletionPaysTheRetryAward()
+    {
+        StartMission(0);
+        EG.Meters = 149;
+        Assert.True(WaitFor(() => Window == "GameFinish", 1));
+        Assert.Equal(("50", 550), (Text("FinishAward"), PublicDataControl.PDC.GetCoinReal()));
+        Assert.True(Runner.Click("BtnReplayFinish"));
+        EG.Meters = 149;
+        Assert.True(WaitFor(() => Window == "GameFinish", 1));
+        Assert.Equal(("20", 570), (Text("FinishAward"), PublicDataControl.PDC.GetCoinReal()));
+    }
+
+    [Fact]
+    public void AfterReplayTheRideZeroButtonIsOfferedWhenTheCoinsCoverItsPrice()
+    {
+        StartMission(0);
+        Assert.True(MC.Forghon.btn.interactable);
+        Assert.True(Runner.Click("BtnPause"));
+        Assert.True(Runner.Click("BtnReplay"));
+        Assert.True(MC.Forghon.btn.interactable);
+    }
 }
