@@ -168,6 +168,7 @@ public static partial class Scenes
         GameObject uiMenu = UI("UIMenu", canvas.transform, false);
         GameObject uiRides = UI("UIRides", canvas.transform, false);
         Add<FadeControl>(uiRides);
+        Add<Cover>(uiRides);
         GameObject pricePanel = UI("PricePanel", uiRides.transform);
         GameObject videoRide = UI("VideoRide", uiRides.transform, false);
         videoRide.AddComponent<Image>();
@@ -215,7 +216,6 @@ public static partial class Scenes
         aaCamera.States[1].WhenDone.AddPersistentListener(menu, "Camera_OnExecuteAnimationEvent", "showRides");
         Button(uiMenu.transform, "BtnRides", () => menu.ShowRides());
         Button(uiRides.transform, "BtnHideRides", () => menu.HideRides());
-        Button(uiMenu.transform, "BtnCharacters", () => swc.Show("Characters"));
 
         // Coin shop: gems to coins and a free-coin video; gem shop: the store.
         for (int i = 0; i < 4; i++)
@@ -253,15 +253,23 @@ public static partial class Scenes
                     BtnBuy = Button(characters.transform, "BtnBuyChar" + names[i]),
                     imgLock = Image(characters.transform, "Lock" + names[i]),
                     gPrice = price,
-                    Price = prices[i]
+                    Price = prices[i],
+                    Lock = i == 0 ? 100 : 0
                 });
             }
         });
+        ToggleGroup charGroup = characters.AddComponent<ToggleGroup>();
         for (int i = 0; i < chars.Players.Count; i++)
         {
             int index = i;
+            chars.Players[i].tglPlayer.group = charGroup;
             chars.Players[i].tglPlayer.onValueChanged.AddListener(v => { if (v) chars.ChangePlayer(index); });
         }
+        Button(uiMenu.transform, "BtnCharacters", () =>
+        {
+            swc.Show("Characters");
+            chars.GotoSelected();
+        });
 
         // Rating and store links.
         Button commentButton = Button(uiMenu.transform, "BtnComment");
@@ -314,9 +322,11 @@ public static partial class Scenes
         GameObject coins = UI("GoalCoins", canvas.transform);
         GameObject item = UI("GoalItem", canvas.transform);
         List<MapNode> missions = Missions(false);
+        ToggleGroup group = scroll.AddComponent<ToggleGroup>();
         for (int i = 0; i < missions.Count; i++)
         {
             Toggle t = Toggle(scroll.transform, "Mission" + i.ToString("00"));
+            t.group = group;
             t.GetComponent<RectTransform>().anchoredPosition = new Vector2(5 + 120 * i, 29 + (i % 2) * 40);
             missions[i].MissionObject = t;
         }

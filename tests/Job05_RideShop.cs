@@ -111,4 +111,15 @@ public class Job05_RideShop : GameTest
         Assert.Equal(5, PublicDataControl.PDC.Coin, 6);
         Assert.Empty(Errors);
     }
+
+    [Fact]
+    public void TheRidesScreenCoversTheMenuUntilItIsHidden()
+    {
+        OpenRides();
+        Assert.False(Runner.Click("BtnRides"));
+        Assert.True(Runner.Click("BtnHideRides"));
+        Runner.Wait(1);
+        Assert.Equal(0, menu.aaCamera.currentIndex);
+        Assert.True(Runner.Click("BtnRides"));
+    }
 }

@@ -12,6 +12,7 @@ public class Job07_CharacterShop : GameTest
     {
         ToMenu();
         Assert.True(Runner.Click("BtnCharacters"));
+        Assert.True(Shop().Players[0].tglPlayer.isOn && !Shop().Players[0].BtnBuy.gameObject.activeSelf);
         Assert.True(Runner.Click("BtnBuyCharProfessional"));
         Assert.Equal("LowCoin", SceneAndWindowController.Instance.ActiveWindow());
         Assert.Equal(5, PublicDataControl.PDC.Coin, 6);
@@ -22,7 +23,6 @@ public class Job07_CharacterShop : GameTest
         charControl shop = Shop();
         Assert.Equal(1, (int)shop.Selected);
         Assert.True(Runner.Click("TglCharProfessional"));
-        shop.ChangePlayer(0);
         Assert.Equal(1, (int)shop.Selected);
         ToMenu();
         Runner.Click("BtnCharacters");

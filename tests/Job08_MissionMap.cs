@@ -48,6 +48,16 @@ public class Job08_MissionMap : GameTest
     }
 
     [Fact]
+    public void OneMissionToggleIsOnTheChosenOne()
+    {
+        Map("1");
+        Assert.True(Runner.Click("Mission01"));
+        Assert.True(Runner.Click("Mission01"));
+        Assert.Equal("01", string.Concat(Map().MapsProprties.Take(2).Select(m => m.MissionObject.isOn ? "1" : "0")));
+        Assert.Equal(1, (int)Map().selectedMission);
+    }
+
+    [Fact]
     public void FinishingTheFourthMissionLeavesTheMapWorking()
     {
         Map("111");

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's UI (UnityEngine.UI): graphics with a colour, Text, Image, RawImage,
-// the selectables (Button, Toggle, Scrollbar, InputField) and a TextGenerator that breaks text into
-// lines by a width in characters taken from the rect and the font size.
+// the selectables (Button, Toggle in its ToggleGroup, Scrollbar, InputField) and a TextGenerator that
+// breaks text into lines by a width in characters taken from the rect and the font size.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -63,18 +63,42 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool on;
+        ToggleGroup toggleGroup;
 
-        /// <summary>Setting another value invokes onValueChanged.</summary>
+        public ToggleGroup group
+        {
+            get { return toggleGroup; }
+            set
+            {
+                toggleGroup = value;
+                value.toggles.Add(this);
+            }
+        }
+
+        /// <summary>
+        /// Setting another value invokes onValueChanged. In a group, turning one on turns the others
+        /// off first, and where the group allows no switch-off the only one on stays on.
+        /// </summary>
         public bool isOn
         {
             get { return on; }
             set
             {
+                if (!value && group != null && !group.allowSwitchOff && !group.toggles.Exists(t => t != this && t.isOn)) return;
                 if (on == value) return;
                 on = value;
+                if (value && group != null)
+                    foreach (Toggle t in group.toggles)
+                        if (t != this) t.isOn = false;
                 onValueChanged.Invoke(value);
             }
         }
+    }
+
+    public class ToggleGroup : Behaviour
+    {
+        public bool allowSwitchOff;
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class Scrollbar : Selectable
