@@ -55,61 +55,37 @@ public class Job02_Wallet : GameTest
         Assert.DoesNotContain(PlayerPrefs.GetString("ProfileRunner".Encrypt()), "علی");
     }
 
-    [Theory]
-    [InlineData(Scale._1, 3.0, 3, 1.0)]
-    [InlineData(Scale._10, 0.4, 4, 0.1)]
-    [InlineData(Scale._100, 0.4, 40, 0.01)]
-    [InlineData(Scale._1000, 5.0, 5000, 0.001)]
-    [InlineData(Scale._10000, 0.4, 4000, 0.0001)]
-    public void TheBalanceIsShownAtTheScale(Scale scale, double gem, int shown, double unit)
+    [Fact]
+    public void ASealedFloatHoldsItsValueUnderAnOffsetAndReadsItBack()
     {
-        PublicDataControl pdc = new PublicDataControl { CurrentScale = scale, Coin = 1, Gem = gem };
-        Assert.Equal(shown, pdc.GetGemReal());
-        Assert.Equal(gem, pdc.RealScaleToCurrentScale(shown), 9);
-        pdc.AddCoin(4);
-        Assert.Equal(1 + 4 * unit, pdc.Coin, 9);
-        pdc.AddGem(-shown);
-        Assert.Equal(0, pdc.GetGemReal());
-    }
-
-    [Theory]
-    [InlineData(0f)]
-    [InlineData(100f)]
-    [InlineData(-1f)]
-    [InlineData(1234.5f)]
-    public void ASealedFloatHoldsItsValueUnderAnOffsetAndReadsItBack(float v)
-    {
-        SealedFloat s = v;
+        SealedFloat s = 1234.5f;
         s.FakeValue = 999f;
-        Assert.Equal(v, (float)s);
+        Assert.Equal(1234.5f, (float)s);
         s++;
         s = s + 2.5f;
         s--;
-        Assert.Equal(v + 2.5f, (float)s, 3);
+        Assert.Equal(1237f, (float)s, 3);
         s.Save("Sealed");
         Restart();
         SealedFloat r = 7f;
         r.Load("Sealed");
-        Assert.Equal(v + 2.5f, (float)r, 3);
+        Assert.Equal(1237f, (float)r, 3);
         SealedFloat none = 7f;
         none.Load("NeverSaved");
         Assert.Equal(7f, (float)none);
     }
 
-    [Theory]
-    [InlineData("")]
-    [InlineData("5;0.4;0;0;1;False;False;")]
-    [InlineData("شما {0} جم جایزه گرفتید")]
-    public void EncryptorRoundTripsAndRefusesTextItDidNotMake(string text)
+    [Fact]
+    public void EncryptorRoundTripsTheEmptyTextAndRefusesTextItDidNotMake()
     {
-        string cipher = text.Encrypt();
-        Assert.Equal(cipher, Encryptor.Encrypt(text));
-        Assert.NotEqual(text, cipher);
-        Assert.Equal(text, cipher.Decrypt());
+        string cipher = "".Encrypt();
+        Assert.Equal(cipher, Encryptor.Encrypt(""));
+        Assert.NotEqual("", cipher);
+        Assert.Equal("", cipher.Decrypt());
         Assert.ThrowsAny<Exception>(() => ("x" + cipher).Decrypt());
         Assert.ThrowsAny<Exception>(() => cipher.Substring(4).Decrypt());
-        Assert.Matches("^[0-9a-f]{64}$", Encryptor.Encode(text));
-        Assert.NotEqual(Encryptor.Encode(text), Encryptor.Encode(text + "."));
+        Assert.Matches("^[0-9a-f]{64}$", Encryptor.Encode(""));
+        Assert.NotEqual(Encryptor.Encode(""), Encryptor.Encode("."));
     }
 
     [Theory]

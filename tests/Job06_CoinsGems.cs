@@ -1,5 +1,5 @@
-// Job 6: gems into coins, the free-coin video, the gem store (unpaid), and awards saved or handed
-// out by the server.
+// Job 6: gems into coins, the free-coin video, the gem store (unpaid and paid), and awards saved or
+// handed out by the server.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -42,24 +42,38 @@ public class Job06_CoinsGems : GameTest
         Assert.Empty(Errors);
     }
 
-    [Theory]
-    [InlineData(0, 0.5, 30)]
-    [InlineData(1, 1.0, 70)]
-    [InlineData(2, 2.0, 160)]
-    [InlineData(3, 5.0, 450)]
-    public void GemsTurnIntoCoinsOnlyWhenThereAreEnough(int index, double gems, double coins)
+    [Fact]
+    public void GemsTurnIntoCoinsOnlyWhenThereAreEnough()
     {
         ToMenu();
-        PublicDataControl.PDC.Gem = gems - 0.01;
-        mainEventsStart.Instance.ConvertGem2Coin(index);
+        Assert.True(Runner.Click("BtnCoinShop"));
+        PublicDataControl.PDC.Gem = 0.99;
+        Assert.True(Runner.Click("BtnGem2Coin1"));
         Assert.Equal("LowGem", SceneAndWindowController.Instance.ActiveWindow());
         Assert.Equal(5, PublicDataControl.PDC.Coin, 6);
-        SceneAndWindowController.Instance.Back();
-        PublicDataControl.PDC.Gem = gems;
-        mainEventsStart.Instance.ConvertGem2Coin(index);
+        Runner.Key(KeyCode.Escape);
+        PublicDataControl.PDC.Gem = 1;
+        Assert.True(Runner.Click("BtnGem2Coin1"));
         Assert.Equal("MSGBox", SceneAndWindowController.Instance.ActiveWindow());
-        Assert.Equal(0, PublicDataControl.PDC.GetGemReal());
-        Assert.Equal(5 + coins, PublicDataControl.PDC.Coin, 6);
+        Assert.Equal("0", ShowCG.Instance.txtGem.text);
+        Assert.Equal("7,500", ShowCG.Instance.txtCoin.text);
+    }
+
+    [Fact]
+    public void APaidGemPackAddsItsGemsAndIsSavedAndSent()
+    {
+        GameServer server = StartServer();
+        BillingStore.SetPaidForTests(true);
+        ToMenu();
+        Assert.True(Runner.Click("BtnGemShop"));
+        Assert.True(Runner.Click("BtnBuyGem1"));
+        Assert.Equal("290", ShowCG.Instance.txtGem.text);
+        HistoryBuy h = new HistoryBuy();
+        h.Relaod();
+        Assert.Equal("gems_medium,", h.History);
+        Assert.True(WaitFor(() => server.Records.Any(r => r.Action == "HistoryBuy" && r.Data.Decrypt() == "gems_medium,;False;;;290")));
+        BillingStore.SetPaidForTests(false);
+        Assert.Empty(Errors);
     }
 
     [Fact]

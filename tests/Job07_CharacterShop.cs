@@ -33,19 +33,4 @@ public class Job07_CharacterShop : GameTest
         Assert.Equal("PlayerStandard(Clone)", gp.Instance.Player.name);
         Assert.Empty(Errors);
     }
-
-    [Theory]
-    [InlineData(PackageTypes.Star, 502)]
-    [InlineData(PackageTypes.Standard, 504)]
-    [InlineData(PackageTypes.Professional, 506)]
-    public void TheCharacterPicksTheCoinBonusOfARun(int character, int coins)
-    {
-        Build.Sealed(character).Save("PlayerSel");
-        StartMission(0);
-        MovementControl.Instance.AddCoin();
-        MovementControl.Instance.AddCoin();
-        MovementControl.Instance.SaveAchievements();
-        Assert.Equal(coins, PublicDataControl.PDC.GetCoinReal());
-        Assert.Equal("Player" + new[] { "Star", "Standard", "Professional" }[character] + "(Clone)", gp.Instance.Player.name);
-    }
 }

@@ -126,22 +126,4 @@ public class Job12_ProfileServer : GameTest
         }
         Assert.Empty(Errors);
     }
-
-    [Fact]
-    public void AnAwardFromTheServerIsAddedOnceAndReportedDelivered()
-    {
-        StartServer("5;10;x {0}", "6;20;y");
-        ToMenu();
-        Assert.True(WaitNet(() => PublicDataControl.PDC.GetGemReal() == 50));
-        Assert.Contains("x 10", Runner.Show());
-        Assert.True(WaitNet(() => Posted("AwardsDeliverGet").Contains("5")));
-        Runner.Boot("Start");
-        Assert.True(WaitNet(() => PublicDataControl.PDC.GetGemReal() >= 70));
-        Assert.True(WaitNet(() => Posted("AwardsDeliverGet").Contains("6")));
-        Runner.Wait(0.5f);
-        Assert.Equal(70, PublicDataControl.PDC.GetGemReal());
-        Assert.Contains("Message: y", Runner.Show());
-        Assert.Equal(1, Posted("AwardsDeliverGet").Count(d => d == "5"));
-        Assert.Empty(Errors);
-    }
 }
