@@ -26,7 +26,7 @@ public class ClockControl : MonoBehaviour
         elapsed = 0;
         filled = false;
         Pause = false;
-        SetFill(0);
+        FillImage.fillAmount = 0;
     }
 
     void Update()
@@ -34,20 +34,13 @@ public class ClockControl : MonoBehaviour
         if (Pause || filled)
             return;
         elapsed += Time.unscaledDeltaTime;
-        if (Duration <= 0 || elapsed >= Duration)
+        if (elapsed >= Duration)
         {
-            SetFill(1);
+            FillImage.fillAmount = 1;
             filled = true;
-            if (OnFill != null)
-                OnFill();
+            OnFill();
             return;
         }
-        SetFill(elapsed / Duration);
-    }
-
-    void SetFill(float Amount)
-    {
-        if (FillImage != null)
-            FillImage.fillAmount = Mathf.Clamp01(Amount);
+        FillImage.fillAmount = elapsed / Duration;
     }
 }

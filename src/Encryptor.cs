@@ -21,13 +21,13 @@ public static class Encryptor
     static readonly Encoding StrictUtf8 = new UTF8Encoding(false, true);
 
     /// <summary>
-    /// Encrypts the text. A null text is taken as empty; the empty text still gives one padded
-    /// block, so Decrypt(Encrypt("")) is "".
+    /// Encrypts the text. The empty text still gives one padded block, so Decrypt(Encrypt("")) is
+    /// "".
     /// </summary>
     public static string Encrypt(this string Text)
     {
-        byte[] plain = Encoding.UTF8.GetBytes(Text ?? string.Empty);
-        using (Aes aes = CreateAes())
+        byte[] plain = Encoding.UTF8.GetBytes(Text);
+        using (Aes aes = Aes.Create())
         using (ICryptoTransform encryptor = aes.CreateEncryptor(Key, IV))
         {
             byte[] cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
@@ -42,12 +42,11 @@ public static class Encryptor
     /// </summary>
     public static string Decrypt(this string Text)
     {
-        if (Text == null)
-            throw new ArgumentNullException("Text");
         byte[] cipher = Convert.FromBase64String(Text);
-        if (cipher.Length == 0 || cipher.Length % 16 != 0)
+        // No cipher text at all would decrypt to "" without a complaint.
+        if (cipher.Length == 0)
             throw new CryptographicException("Not a text made by Encryptor.");
-        using (Aes aes = CreateAes())
+        using (Aes aes = Aes.Create())
         using (ICryptoTransform decryptor = aes.CreateDecryptor(Key, IV))
         {
             byte[] plain = decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
@@ -63,7 +62,7 @@ public static class Encryptor
     {
         using (SHA256 sha = SHA256.Create())
         {
-            byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Text ?? string.Empty));
+            byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(Text));
             StringBuilder sb = new StringBuilder(hash.Length * 2);
             foreach (byte b in hash)
             {
@@ -71,15 +70,5 @@ public static class Encryptor
             }
             return sb.ToString();
         }
-    }
-
-    static Aes CreateAes()
-    {
-        Aes aes = Aes.Create();
-        aes.KeySize = 256;
-        aes.BlockSize = 128;
-        aes.Mode = CipherMode.CBC;
-        aes.Padding = PaddingMode.PKCS7;
-        return aes;
     }
 }

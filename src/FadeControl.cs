@@ -11,9 +11,9 @@ using UnityEngine.UI;
 public class FadeControl : MonoBehaviour
 {
     /// <summary>
-    /// Seconds for a whole fade; 0 or less fades at once.
+    /// Seconds for a whole fade.
     /// </summary>
-    public float Duration = 0.5f;
+    const float Duration = 0.5f;
 
     private List<Graphic> controls = new List<Graphic>();
     private List<float> alphas = new List<float>();
@@ -34,7 +34,6 @@ public class FadeControl : MonoBehaviour
 
     void OnEnable()
     {
-        Record();
         level = 0;
         Apply();
         direction = 1;
@@ -44,10 +43,7 @@ public class FadeControl : MonoBehaviour
     {
         if (direction == 0)
             return;
-        if (Duration <= 0)
-            level = direction > 0 ? 1 : 0;
-        else
-            level = Mathf.Clamp01(level + direction * Time.unscaledDeltaTime / Duration);
+        level = Mathf.Clamp01(level + direction * Time.unscaledDeltaTime / Duration);
         Apply();
         if (direction > 0 && level >= 1)
         {
@@ -61,35 +57,26 @@ public class FadeControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Type is a FadeType as a number: 0 fades in (activating the object first when it is
-    /// inactive), 1 fades out.
+    /// Type is a FadeType as a number: 0 fades in (activating the object first), 1 fades out.
     /// </summary>
     public void Fade(float Type)
     {
         Record();
-        if (Mathf.RoundToInt(Type) == (int)FadeType.FadeIn)
+        if (Type == (int)FadeType.FadeIn)
         {
-            if (!gameObject.activeSelf)
-                gameObject.SetActive(true);
+            gameObject.SetActive(true);
             direction = 1;
+        }
+        else if (gameObject.activeInHierarchy)
+        {
+            direction = -1;
         }
         else
         {
-            if (!gameObject.activeSelf)
-            {
-                direction = 0;
-                return;
-            }
-            if (!gameObject.activeInHierarchy)
-            {
-                // A hidden parent stops Update, so the fade-out ends at once.
-                level = 0;
-                Apply();
-                direction = 0;
-                gameObject.SetActive(false);
-                return;
-            }
-            direction = -1;
+            // A hidden object or parent stops Update, so the fade-out ends at once.
+            level = 0;
+            Apply();
+            gameObject.SetActive(false);
         }
     }
 
@@ -112,8 +99,6 @@ public class FadeControl : MonoBehaviour
 
     void Add(Graphic item)
     {
-        if (item == null || controls.Contains(item))
-            return;
         controls.Add(item);
         alphas.Add(item.color.a);
     }
@@ -123,8 +108,6 @@ public class FadeControl : MonoBehaviour
         for (int i = 0; i < controls.Count; i++)
         {
             Graphic item = controls[i];
-            if (item == null)
-                continue;
             Color c = item.color;
             item.color = new Color(c.r, c.g, c.b, alphas[i] * level);
         }

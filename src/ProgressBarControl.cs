@@ -8,19 +8,11 @@ public class ProgressBarControl : MonoBehaviour
 {
     public Image Bar;
 
-    private float value;
-
     /// <summary>
-    /// Kept within 0..100; 50 fills half the bar.
+    /// 50 fills half the bar.
     /// </summary>
     public float Value
     {
-        get { return value; }
-        set
-        {
-            this.value = Mathf.Clamp(value, 0f, 100f);
-            if (Bar != null)
-                Bar.fillAmount = this.value / 100f;
-        }
+        set { Bar.fillAmount = value / 100f; }
     }
 }

@@ -17,7 +17,7 @@ public class ShadowControl : MonoBehaviour
 
     void Update()
     {
-        if (!ByPass && Target != null)
+        if (!ByPass)
             SetShadowPosition();
     }
 
@@ -26,15 +26,7 @@ public class ShadowControl : MonoBehaviour
     /// </summary>
     public void SetShadowPosition()
     {
-        if (Target == null)
-            return;
         Vector3 p = transform.position;
         transform.position = new Vector3(Target.transform.position.x, p.y, p.z);
-    }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-            Instance = null;
     }
 }

@@ -17,7 +17,7 @@ public class clockButton : MonoBehaviour
 
     public Button btn;
     /// <summary>
-    /// Shows the clock: fillAmount goes from 0 to 1 while filling. May be left empty.
+    /// Shows the clock: fillAmount goes from 0 to 1 while filling.
     /// </summary>
     public Image FillImage;
     /// <summary>
@@ -26,9 +26,7 @@ public class clockButton : MonoBehaviour
     public float DisableTime = 5f;
 
     private State currentState = State.Disable;
-    private bool inUse;
     private float elapsed;
-    private bool listening;
     private System.Action action;
 
     public State CurrentState
@@ -38,39 +36,23 @@ public class clockButton : MonoBehaviour
 
     public bool InUse
     {
-        get { return inUse; }
+        get { return currentState == State.Fill; }
     }
 
     public bool ButtonInteractable
     {
-        get { return btn != null && btn.interactable; }
-        set
-        {
-            if (btn != null)
-                btn.interactable = value;
-        }
+        set { btn.interactable = value; }
     }
 
     /// <summary>
-    /// Starts idle: State.Disable, not in use, button not interactable, clock empty.
+    /// Starts idle: button not interactable, clock empty. A scene's objects wake once its builder
+    /// returns (a hidden one when first shown), so btn is set by then.
     /// </summary>
     void Awake()
     {
-        if (!inUse)
-        {
-            currentState = State.Disable;
-            ButtonInteractable = false;
-            SetFill(0);
-        }
-        Listen();
-    }
-
-    /// <summary>
-    /// Listens here too, for a button given after Awake.
-    /// </summary>
-    void Start()
-    {
-        Listen();
+        ButtonInteractable = false;
+        FillImage.fillAmount = 0;
+        btn.onClick.AddListener(OnClick);
     }
 
     /// <summary>
@@ -82,12 +64,12 @@ public class clockButton : MonoBehaviour
         if (currentState != State.Fill)
             return;
         elapsed += Time.deltaTime;
-        if (DisableTime <= 0 || elapsed >= DisableTime)
+        if (elapsed >= DisableTime)
         {
             Finish();
             return;
         }
-        SetFill(elapsed / DisableTime);
+        FillImage.fillAmount = elapsed / DisableTime;
     }
 
     /// <summary>
@@ -97,7 +79,6 @@ public class clockButton : MonoBehaviour
     public void SetAction(System.Action action)
     {
         this.action = action;
-        Listen();
     }
 
     /// <summary>
@@ -105,26 +86,13 @@ public class clockButton : MonoBehaviour
     /// </summary>
     public void SetDisable()
     {
-        elapsed = 0;
-        inUse = false;
         ButtonInteractable = false;
-        SetFill(0);
+        FillImage.fillAmount = 0;
         ChangeState(State.Disable);
-    }
-
-    void Listen()
-    {
-        if (listening || btn == null)
-            return;
-        btn.onClick.AddListener(OnClick);
-        listening = true;
     }
 
     void OnClick()
     {
-        // A click while the clock runs does not start it again.
-        if (inUse)
-            return;
         if (action != null)
             action();
         StartClock();
@@ -133,17 +101,13 @@ public class clockButton : MonoBehaviour
     void StartClock()
     {
         elapsed = 0;
-        inUse = true;
         ButtonInteractable = false;
-        SetFill(0);
         ChangeState(State.Fill);
     }
 
     void Finish()
     {
-        elapsed = 0;
-        inUse = false;
-        SetFill(0);
+        FillImage.fillAmount = 0;
         ChangeState(State.Disable);
     }
 
@@ -152,13 +116,6 @@ public class clockButton : MonoBehaviour
         if (currentState == NewState)
             return;
         currentState = NewState;
-        if (ChangedStatus != null)
-            ChangedStatus(new EventArgClock { Status = NewState });
-    }
-
-    void SetFill(float Amount)
-    {
-        if (FillImage != null)
-            FillImage.fillAmount = Mathf.Clamp01(Amount);
+        ChangedStatus(new EventArgClock { Status = NewState });
     }
 }

@@ -2,16 +2,12 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// On a Persian input field: error() marks the field as wrong by giving its Image ErrorColor.
+/// On a Persian input field: error() marks the field as wrong by making its Image red.
 /// </summary>
 public class persianTextBoxControl : MonoBehaviour
 {
-    public Color ErrorColor = Color.red;
-
     public void error()
     {
-        Image img = GetComponent<Image>();
-        if (img != null)
-            img.color = ErrorColor;
+        GetComponent<Image>().color = Color.red;
     }
 }

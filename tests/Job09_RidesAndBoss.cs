@@ -59,7 +59,7 @@ public class Job09_RidesAndBoss : GameTest
         {
             Assert.Equal(ride, MC.rideIndex);
             Hit();
-            if (hit < health) Assert.Equal(100f * (health - hit) / health, MC.Shield.Value, 2);
+            if (hit < health) Assert.Equal(100f * (health - hit) / health, MC.Shield.Bar.fillAmount * 100, 2);
         }
         Assert.Equal(-1, MC.rideIndex);
         Assert.Null(MC.Player.transform.parent);
@@ -86,7 +86,7 @@ public class Job09_RidesAndBoss : GameTest
         Assert.Equal(2, ride.Health);
         Runner.Wait(3.5f);
         Assert.Equal(3, ride.Health);
-        Assert.Equal(100f, MC.Shield.Value, 2);
+        Assert.Equal(100f, MC.Shield.Bar.fillAmount * 100, 2);
         Runner.Wait(3.5f);
         Assert.Equal(3, ride.Health);
         Assert.Equal(2, MC.rideIndex);
@@ -112,7 +112,7 @@ public class Job09_RidesAndBoss : GameTest
         Assert.Equal(0, MC.rideIndex);
         Assert.Equal(con - MC.PriceForghon, (float)MC.Con);
         Assert.Equal(State.Fill, MC.Forghon.CurrentState);
-        Assert.False(MC.Forghon.ButtonInteractable);
+        Assert.False(MC.Forghon.btn.interactable);
         MC.SetRide(2);
         Assert.Equal(0, MC.rideIndex);
         Runner.Wait(MC.ForghonTime - 0.3f);
@@ -120,7 +120,7 @@ public class Job09_RidesAndBoss : GameTest
         Runner.Wait(0.5f);
         Assert.Equal(-1, MC.rideIndex);
         Assert.Equal(State.Disable, MC.Forghon.CurrentState);
-        Assert.True(MC.Forghon.ButtonInteractable);
+        Assert.True(MC.Forghon.btn.interactable);
         Assert.Equal(con - MC.PriceForghon, (float)MC.Con);
         Assert.Empty(Errors);
     }
