@@ -47,7 +47,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Result<object>(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Result<T>(methodName, args); }
-        public void CallStatic(string methodName, params object[] args) { Result<object>(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(methodName, args); }
         public T GetStatic<T>(string fieldName) { return Result<T>(fieldName, new object[0]); }
     }

@@ -55,15 +55,11 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         Dictionary<string, object> parameters = new Dictionary<string, object>();
-        public float speed = 1f;
 
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public void SetTrigger(string name) { parameters[name] = true; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
     }
 
     public class AudioClip : Object
@@ -109,27 +105,18 @@ namespace UnityEngine
         public void Stop() { playStarted = -1f; }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, name = texture?.name };
+            return new Sprite { name = texture?.name };
         }
     }
 
@@ -148,10 +135,9 @@ namespace UnityEngine
     public static class GUI
     {
         public static string LastLabel { get; private set; }
-        public static string FocusedControl { get; private set; }
 
         public static void Label(Rect position, string text, GUIStyle style) { LastLabel = text; }
-        public static void FocusControl(string name) { FocusedControl = name; }
+        public static void FocusControl(string name) { }
     }
 }
 

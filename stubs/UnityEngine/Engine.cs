@@ -101,7 +101,6 @@ namespace UnityEngine
         /// <summary>Runs one frame of dt real seconds.</summary>
         public static void Step(float dt = 1f / 60f)
         {
-            Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.unscaledTime += dt;
             float scaled = dt * Time.timeScale;
@@ -110,7 +109,6 @@ namespace UnityEngine
             while (fixedAccumulator >= FixedStep - 1e-5f)
             {
                 fixedAccumulator -= FixedStep;
-                Time.fixedTime += FixedStep;
                 ForEach(mb => mb.started, "FixedUpdate");
                 Physics.Simulate(FixedStep);
             }
@@ -138,13 +136,6 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour mb in behaviours.ToList())
                 if (!mb.destroyed && mb.isActiveAndEnabled && when(mb)) mb.Send(message);
-        }
-
-        /// <summary>Sends a message (such as OnApplicationPause) to every active behaviour.</summary>
-        public static void SendToAll(string message, params object[] args)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToList())
-                if (!mb.destroyed && mb.isActiveAndEnabled) mb.Send(message, args);
         }
 
         static void EndOfFrame()
@@ -303,11 +294,6 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invokes.Any(i => i.owner == owner && i.method == method);
         }
 
         static void RunInvokes()

@@ -72,7 +72,6 @@ namespace UnityEngine.Events
         List<UnityAction> Listeners { get { return listeners ?? (listeners = new List<UnityAction>()); } }
 
         public void AddListener(UnityAction call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
         public void RemoveAllListeners() { Listeners.Clear(); }
 
         public void Invoke()
@@ -100,8 +99,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> Listeners { get { return listeners ?? (listeners = new List<UnityAction<T0>>()); } }
 
         public void AddListener(UnityAction<T0> call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Listeners.Remove(call); }
-        public void RemoveAllListeners() { Listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {

@@ -101,13 +101,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-                if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
@@ -183,12 +176,6 @@ namespace UnityEngine
             set { if (go != null) go.name = value; else base.name = value; }
         }
 
-        public string tag
-        {
-            get { return go.tag; }
-            set { go.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return go.tag == tag;
@@ -196,11 +183,9 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
     }
 
     public class Behaviour : Component

@@ -68,26 +68,11 @@ namespace UnityEngine
             Engine.CancelInvokes(this, methodName);
         }
 
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             Coroutine c = new Coroutine { owner = this, routine = routine };
             if (c.Step()) Engine.coroutines.Add(c);
             return c;
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.coroutines.RemoveAll(c => c.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -105,8 +90,6 @@ namespace UnityEngine
             // The frames run faster than real time: a request in flight is waited for (5 s at most),
             // so it is answered on the next frame, as on a fast network.
             if (waitingFor is WWW w) return w.isDone || w.WaitDone(5000);
-            if (waitingFor is WaitForSeconds s) return Time.time >= s.until;
-            if (waitingFor is Coroutine c) return !Engine.coroutines.Contains(c);
             return true;
         }
 
@@ -125,19 +108,7 @@ namespace UnityEngine
             }
             if (!more) return false;
             waitingFor = routine.Current;
-            if (waitingFor is WaitForSeconds s) s.until = Time.time + s.seconds;
             return true;
-        }
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        internal float until;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
         }
     }
 }

@@ -63,15 +63,6 @@ namespace UnityEngine
         internal override Vector3 LocalCenter { get { return center; } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
-        internal override Vector3 LocalCenter { get { return center; } }
-    }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
@@ -96,8 +87,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
@@ -105,8 +94,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 point;
         public float distance;
-        public Transform transform { get { return collider?.transform; } }
-        public Rigidbody rigidbody { get { return collider?.attachedRigidbody; } }
     }
 
     public static class Physics
@@ -207,11 +194,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)

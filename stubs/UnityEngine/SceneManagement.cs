@@ -2,11 +2,6 @@
 // LoadSceneAsync's progress rises over a few frames to 0.9, then the scene loads and it is done.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName)
@@ -24,11 +19,6 @@ namespace UnityEngine.SceneManagement
             AsyncOperation op = new AsyncOperation { scene = sceneName };
             Engine.loading.Add(op);
             return op;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.ActiveScene };
         }
     }
 }

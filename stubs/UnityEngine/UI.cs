@@ -80,7 +80,6 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         public float size;
-        public float value;
     }
 
     public class InputField : Selectable

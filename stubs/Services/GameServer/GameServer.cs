@@ -37,7 +37,6 @@ public class GameServer : IDisposable
         }
         Prefix = prefix.EndsWith("/") ? prefix : prefix + "/";
         Uri uri = new Uri(Prefix);
-        Port = uri.Port;
         basePath = uri.AbsolutePath;
         this.encrypt = encrypt;
         this.decrypt = decrypt ?? (s => s);
@@ -45,8 +44,6 @@ public class GameServer : IDisposable
     }
 
     public string Prefix { get; }
-
-    public int Port { get; }
 
     /// <summary>
     /// What was posted to insertRecord.aspx, in order (a copy).
