@@ -104,7 +104,6 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         public float size;
-        public float value;
     }
 
     public class InputField : Selectable
