@@ -15,11 +15,6 @@ public class InitializeSoomla : MonoBehaviour
         Instance = this;
     }
 
-    void OnDestroy()
-    {
-        Instance = null;
-    }
-
     /// <summary>
     /// Paid: the gems are added and saved, the purchase is added to HistoryBuy (not yet sent) and
     /// sent to the server. Not paid: the player is told and nothing is added.

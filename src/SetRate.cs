@@ -22,11 +22,6 @@ public class SetRate : MonoBehaviour
         Instance = this;
     }
 
-    void OnDestroy()
-    {
-        Instance = null;
-    }
-
     /// <summary>
     /// One more start of the menu: counted in PublicDataControl.GameCount and saved.
     /// </summary>
