@@ -1,16 +1,12 @@
 // The host's part as the engine's player: it boots the game (prefabs, scenes, the first scene),
 // runs frames, and turns typed commands into input.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
 using TapsellSDK;
 using UnityEngine;
 using UnityEngine.UI;
-
-/// <summary>A panel that is not a window but, while shown, takes the touches on what it is drawn over.</summary>
-public class Cover : MonoBehaviour { }
 
 public static class Runner
 {
@@ -101,18 +97,17 @@ public static class Runner
         return false;
     }
 
-    /// <summary>True when an open window or panel is drawn over the control, so the touch lands on it.</summary>
+    /// <summary>True when an open window is drawn over the control, so the touch lands on the window.</summary>
     static bool Covered(Selectable s)
     {
         SceneAndWindowController swc = SceneAndWindowController.Instance;
-        IEnumerable<GameObject> covers = UnityEngine.Object.FindObjectsOfType<Cover>().Select(c => c.gameObject);
-        if (swc != null) covers = covers.Concat(swc.InnerWindow.Select(w => w.Window));
-        foreach (GameObject w in covers)
+        if (swc == null) return false;
+        foreach (InnerWindows w in swc.InnerWindow)
         {
-            if (w == null || !w.activeInHierarchy) continue;
+            if (w.Window == null || !w.Window.activeInHierarchy) continue;
             Transform t = s.transform;
-            while (t != null && t != w.transform) t = t.parent;
-            if (t == null && Order(w.transform) > Order(s.transform)) return true;
+            while (t != null && t != w.Window.transform) t = t.parent;
+            if (t == null && Order(w.Window.transform) > Order(s.transform)) return true;
         }
         return false;
     }

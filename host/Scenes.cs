@@ -168,7 +168,6 @@ public static partial class Scenes
         GameObject uiMenu = UI("UIMenu", canvas.transform, false);
         GameObject uiRides = UI("UIRides", canvas.transform, false);
         Add<FadeControl>(uiRides);
-        Add<Cover>(uiRides);
         GameObject pricePanel = UI("PricePanel", uiRides.transform);
         GameObject videoRide = UI("VideoRide", uiRides.transform, false);
         videoRide.AddComponent<Image>();
@@ -212,9 +211,13 @@ public static partial class Scenes
             m.SoundControls = new[] { sound };
             m.MasterGroup = Mixer;
         });
-        Add<ClipEvents>(cam).At(0.5f, "Camera_OnExecuteAnimationEvent", "showMenu");
+        aaCamera.States[0].WhenDone.AddPersistentListener(menu, "Camera_OnExecuteAnimationEvent", "showMenu");
         aaCamera.States[1].WhenDone.AddPersistentListener(menu, "Camera_OnExecuteAnimationEvent", "showRides");
-        Button(uiMenu.transform, "BtnRides", () => menu.ShowRides());
+        Button(uiMenu.transform, "BtnRides", () =>
+        {
+            uiMenu.SetActive(false);
+            menu.ShowRides();
+        });
         Button(uiRides.transform, "BtnHideRides", () => menu.HideRides());
 
         // Coin shop: gems to coins and a free-coin video; gem shop: the store.

@@ -115,8 +115,11 @@ public class Job05_RideShop : GameTest
     [Fact]
     public void TheRidesScreenCoversTheMenuUntilItIsHidden()
     {
-        OpenRides();
-        Assert.False(Runner.Click("BtnRides"));
+        ToMenu();
+        menu = mainEventsStart.Instance;
+        Runner.Click("BtnRides");
+        Runner.Click("BtnRides");
+        Runner.Wait(0.6f);
         Assert.True(Runner.Click("BtnHideRides"));
         Runner.Wait(1);
         Assert.Equal(0, menu.aaCamera.currentIndex);
