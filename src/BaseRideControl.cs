@@ -19,7 +19,7 @@ public class BaseRideControl : MonoBehaviour
         {
             // Rounding absorbs float error at magnitudes of 1000 to 10000. Example:
             // InitializeHealth 3 gives health = base + 0.03, so Health is 3.
-            return (int)(Math.Round(health - baseHealth, 2)*100);
+            return (int)Math.Round((health - baseHealth) * 100);
         }
     }
 

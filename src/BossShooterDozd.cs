@@ -52,8 +52,10 @@ public class BossShooterDozd : MonoBehaviour
     {
         preiod = Time.timeSinceLevelLoad;
         
-        // Switches back on both animators that pausing disabled.
-        Active = InnerAnim.enabled = DozdAnim.enabled = true;
+        // Switches back on the animators that pausing disabled; the inner one is optional.
+        if (InnerAnim != null)
+            InnerAnim.enabled = true;
+        Active = DozdAnim.enabled = true;
     }
     public bool createKey;
     public void Update()

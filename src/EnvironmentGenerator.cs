@@ -257,6 +257,9 @@ public class EnvironmentGenerator : MonoBehaviour {
 		dts = 0;
 		dtDayNigh = 0;
 		useRide = false;
+		// The distance marker queued by the last run goes, so the markers count again from 0.
+		MeterToShow.Remove (repeatIndex * BetweenMeter);
+		repeatIndex = 0;
 		CurrentWorldIndex = 0;
 
 		if (DustStrom != null) {
@@ -477,16 +480,16 @@ public class EnvironmentGenerator : MonoBehaviour {
 
 		switch (gp.Instance.GT) {
 		case GameType.Distance:
-			// Exact equality on the rounded distance means the star is created only if a frame
-			// lands on that metre; the gap adjustments above keep obstacles away from it.
-			if (!createRecord && (int)System.Math.Round (Meters, 0) == record - 30) {
+			// The star is created on the frame that reaches or passes that metre, however far a
+			// frame goes; the gap adjustments below keep obstacles away from it.
+			if (!createRecord && (int)System.Math.Round (Meters, 0) >= record - 30 && (int)System.Math.Round (Meters - GameSpeed * Time.deltaTime, 0) <= record - 30) {
 				GameObject Star = (GameObject)Instantiate (StarForDistance, StarLocation.transform.position, new Quaternion ());
 				Star.transform.parent = ParentsObject.transform;
 				createRecord = true;
 			}
 			break;
 		case GameType.Endless:
-			if (!createRecord && (int)System.Math.Round (Meters, 0) == record - 30) {
+			if (!createRecord && (int)System.Math.Round (Meters, 0) >= record - 30 && (int)System.Math.Round (Meters - GameSpeed * Time.deltaTime, 0) <= record - 30) {
 				GameObject RecordStar = (GameObject)Instantiate (StarForRecord, StarLocation.transform.position, new Quaternion ());
 				RecordStar.transform.parent = ParentsObject.transform;
 				createRecord = true;
@@ -589,9 +592,8 @@ public class EnvironmentGenerator : MonoBehaviour {
 			lastObs = lastObs - bco;
 			bco = BetweenCreateObs +
 			Random.Range (VariationCreateObs.Minimum, VariationCreateObs.Maximum);
-			// In boss mode the window is around record, not record - 30, yet the gap is still set
-			// from record - 30 + 3.
-			if (!createRecord && bco + Meters >= record - 2 && bco + Meters <= record + 2 && !createRecord && bco + Meters >= record - 2 && bco + Meters <= record + 2) {
+			// In boss mode the gap is pushed off the same window around record - 30 as above.
+			if (!createRecord && bco + Meters >= record - 30 - 2 && bco + Meters <= record - 30 + 2) {
 				bco = record - 30 + 3 - Meters;
 			}
 			//Create coin :)

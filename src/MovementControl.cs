@@ -7,14 +7,14 @@ public class MovementControl : MonoBehaviour {
 
     public GameObject defaultPlayerPosition;
     public float levelBaseCoin;
-    public  float levelBaseGem;
-    public float levelGem;
+    public  double levelBaseGem;
+    public double levelGem;
     public SealedFloat LevelCon;
     SealedFloat reviveShield;
     float oldSpeed;
     public SealedFloat Con;
-    public float gem;
-    public float baseGem;
+    public double gem;
+    public double baseGem;
     /// <summary>
     /// The level gem count is kept as a random base plus count/100. The visible value is the
     /// difference times 100. For example, base 5000 and value 3 store 5000.03, and the getter
@@ -25,8 +25,8 @@ public class MovementControl : MonoBehaviour {
         get
         {
             
-            // Rounding after scaling absorbs float error. Near a base in the thousands, single
-            // steps of 0.01 cannot be held exactly.
+            // Rounding after scaling absorbs the error of 0.01 steps, which a double near a base
+            // in the thousands holds to far below a gem.
             return (int)((Math.Round((levelGem - levelBaseGem)*100)));
         }
         set
@@ -117,8 +117,8 @@ public class MovementControl : MonoBehaviour {
     /// </summary>
     public void AddGem()
     {
-        gem += 0.01f;
-        levelGem += 0.01f;
+        gem += 0.01;
+        levelGem += 0.01;
         if (txtGem != null)
             txtGem.text = Gem.ToString("###,##0");
 
@@ -143,7 +143,7 @@ public class MovementControl : MonoBehaviour {
     /// </summary>
     public void AddGem(double Amount)
     {
-        gem += (float)Amount;
+        gem += Amount;
 
         if (txtGem != null)
             txtGem.text = Gem.ToString("###,##0");
@@ -240,7 +240,7 @@ public class MovementControl : MonoBehaviour {
             TapsellControl.Instance.Request(ZoneTapsel.AddTime);
         }
     }
-    public float getGemCountRemain()
+    public double getGemCountRemain()
     {
         return gem - baseGem;
     }
@@ -494,7 +494,7 @@ public class MovementControl : MonoBehaviour {
             if (Player.transform.position.z!=
                 defaultPlayerPosition.transform.position.z && EnvironmentGenerator.Instance.Meters> EnvironmentGenerator.Instance.startGap)
             {
-                Player.transform.position = defaultPlayerPosition.transform.position;
+                Player.transform.position = new Vector3(Player.transform.position.x, Player.transform.position.y, defaultPlayerPosition.transform.position.z);
             }
             if (Input.GetMouseButtonDown(0) && !secJump)
             {

@@ -11,9 +11,9 @@ public class ObstaclesControl : MonoBehaviour
 
     public int Health
     {
-        // Health is the hidden float minus the random offset, rounded to two places and scaled by
-        // 100; e.g. InitializeHealth 3 gives 0.03 above baseHealth, so Health reads 3.
-        get { return (int)(System.Math.Round(health - baseHealth, 2) * 100); }
+        // Health is the hidden float minus the random offset, scaled by 100 and rounded; e.g.
+        // InitializeHealth 3 gives 0.03 above baseHealth, so Health reads 3.
+        get { return (int)System.Math.Round((health - baseHealth) * 100); }
     }
 
 

@@ -82,10 +82,12 @@ public struct SealedFloat : IFormattable
     }
 
     /// <summary>
-    /// One whole unit equals 0.0001 in val, matching the 10000 scale used by Value.
+    /// One whole unit equals 0.0001 in val, matching the 10000 scale used by Value. A never-set
+    /// value first takes its base at 0.
     /// </summary>
     public static SealedFloat operator ++(SealedFloat v)
     {
+        if (v.baseVal == 0) v.Value = 0;
         v.val += 0.0001d;
         v.FakeValue += 1;
         return v;
@@ -93,6 +95,7 @@ public struct SealedFloat : IFormattable
 
     public static SealedFloat operator --(SealedFloat v)
     {
+        if (v.baseVal == 0) v.Value = 0;
         v.val -= 0.0001d;
         v.FakeValue -= 1;
         return v;

@@ -73,6 +73,10 @@ public class Job02_Wallet : GameTest
         SealedFloat none = 7f;
         none.Load("NeverSaved");
         Assert.Equal(7f, (float)none);
+        SealedFloat counted = default, taken = default;
+        counted++;
+        taken--;
+        Assert.Equal((1f, -1f), ((float)counted, (float)taken));
     }
 
     [Fact]

@@ -216,6 +216,29 @@ public class Job09_RidesAndBoss : GameTest
     }
 
     [Fact]
+    public void ABossWithoutAnInnerAnimatorComesBackAfterARevive()
+    {
+        Run(2);
+        Assert.True(WaitFor(() => BossShooterDozd.Instance != null, 6));
+        BossShooterDozd.Instance.InnerAnim = null;
+        Hit();
+        Assert.False(BossShooterDozd.Instance.Active);
+        Assert.True(Runner.Click("BtnResume"));
+        Assert.True(WaitFor(() => !EG.Pause, 4));
+        Assert.True(BossShooterDozd.Instance.Active);
+        Assert.Empty(Errors);
+    }
+
+    [Fact]
+    public void TheDistanceStarComesWhenAFrameRunsPastItsMetre()
+    {
+        Run(0);
+        EG.GameSpeed = 100;
+        Assert.True(WaitFor(() => EG.Meters > 125, 2));
+        Assert.True(EG.createRecord);
+    }
+
+    [Fact]
     public void AnObstacleTakesABulletFromItsHealthAndGoesAtZero()
     {
         Run(3);

@@ -165,6 +165,15 @@ public class Job09_Run : GameTest
         Assert.Empty(Errors);
     }
 
+    [Fact]
+    public void EveryGemPickedUpCountsWhateverTheRandomBase()
+    {
+        StartMission(0);
+        for (int i = 0; i < 30; i++) MC.AddGem();
+        Assert.Equal("70", Text("RunGems"));
+        Assert.Equal(30, MC.LevelGem);
+    }
+
     [Theory]
     [InlineData(5, true)]
     [InlineData(4, false)]
