@@ -277,7 +277,8 @@ public class AAAnimation : MonoBehaviour {
 		// A zero-duration undelayed state is applied and completed at once, since Update would
 		// otherwise return before applying it.
 		if (States [currentIndex].Speed == 0f && States[currentIndex].DelayToStart <= 0f) {
-			percent = 1f;
+			// A reversed state ends at percent 0, as Update shows it.
+			percent = States [currentIndex].Reverse ? 0f : 1f;
 
 			if (States[currentIndex].PositionAnimaton) {
 			    if (myTrans == null)

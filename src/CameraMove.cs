@@ -11,7 +11,7 @@ public class CameraMove : MonoBehaviour
     public void Update()
     {
         // Moves Speed units per second along the object's right axis.
-        transform.Translate(transform.right * Speed * Time.deltaTime);
+        transform.Translate(transform.right * Speed * Time.deltaTime, Space.World);
         txtSpeed.text = Speed.ToString();
         // Distance shown is the x offset from the position captured in Awake.
         txtMeter.text = (transform.position.x - startPos.x).ToString();

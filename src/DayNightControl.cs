@@ -158,6 +158,7 @@ public class DayNightControl : MonoBehaviour
                     L.color = NightLightColor;
 
                     NightSky.color = new Color(1, 1, 1, 1);
+                    SkyFog.color = RenderSettings.fogColor = NightFog;
 
                     Status = DayNightStatus.Night;
 
@@ -167,6 +168,7 @@ public class DayNightControl : MonoBehaviour
                     L.color = DayLightColor;
 
                     NightSky.color = new Color(1, 1, 1, 0);
+                    SkyFog.color = RenderSettings.fogColor = DayFog;
 
                     Status = DayNightStatus.Day;
                     break;
@@ -176,10 +178,12 @@ public class DayNightControl : MonoBehaviour
             changeDuration = 0;
             change = false;
             
-            // A deferred fog transition begins only after Status has flipped.
+            // A deferred fog transition begins only after Status has flipped, toward the fog colour
+            // of the new state.
             if (fogAfterDayNigh)
             {
                 fogAfterDayNigh = false;
+                newFogColor = Status == DayNightStatus.Day ? DayFog : NightFog;
                 changeFogColor = true;
             }
         }

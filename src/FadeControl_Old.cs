@@ -151,12 +151,15 @@ public class FadeControl_Old : MonoBehaviour
         doneFadeOut = false;
     }
     /// <summary>
-    /// Resets so that re-enabling the object runs the fade-in again, with every control at alpha 0.
+    /// Resets so that re-enabling the object runs the fade-in (and the fade-out, when FadeOut is
+    /// set) again, with every control at alpha 0.
     /// </summary>
     public void OnDisable()
     {
         value = 0;
         done = false;
+        doneFadeOut = !FadeOut;
+        fadeInFinishTime = 0;
         Fade(0);
     }
 }

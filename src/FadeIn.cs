@@ -151,6 +151,8 @@ public class FadeIn : MonoBehaviour
     {
         value = 0;
         done = false;
+        doneFadeOut = !FadeOut;
+        fadeInFinishTime = 0;
         Fade(0);
     }
 }

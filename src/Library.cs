@@ -6,14 +6,14 @@ using UnityEngine.Audio;
 public class Library
 {
     /// <summary>
-    /// Per-frame step that covers From to To over Duration seconds, divided by timeScale so the
-    /// speed does not depend on time scaling. A zero Duration returns the whole distance in one
-    /// step.
+    /// Per-frame step that covers From to To over Duration seconds, in unscaled time so the speed
+    /// does not depend on time scaling (a time scale of 0 included). A zero Duration returns the
+    /// whole distance in one step.
     /// </summary>
     public static float Lerp(float From, float To, float Duration)
     {
         if (Duration == 0) return Mathf.Abs((From - To) / 1);
-        return Mathf.Abs(From - To) / Duration * Time.deltaTime * (1 / Time.timeScale);
+        return Mathf.Abs(From - To) / Duration * Time.unscaledDeltaTime;
     }
     /// <summary>
     /// Like Lerp but keeps the sign of From - To; the zero-duration case still returns an absolute
@@ -22,7 +22,7 @@ public class Library
     public static float LerpSign(float From, float To, float Duration)
     {
         if (Duration == 0) return Mathf.Abs((From - To) / 1);
-        return (From - To) / Duration * Time.deltaTime * (1 / Time.timeScale);
+        return (From - To) / Duration * Time.unscaledDeltaTime;
     }
     public static float LerpWithoutTimeScale(float From, float To, float Duration)
     {

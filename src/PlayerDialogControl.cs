@@ -38,7 +38,7 @@ public class PlayerDialogControl : MonoBehaviour {
         PlayDialog();
         speed = 1f / Speed;
         fade = true;
-        if (!dialog.isPlaying)
+        if (!dialog.isPlaying && !StopDialog)
             dialog.Play();
     }
     public void FadeOut(float Speed)

@@ -32,12 +32,14 @@ public class PlayerDialogShotor : MonoBehaviour
     public void FadeIn(float Speed)
     {
         Active = true;
+        // A line still pending from Update would replace the one started here.
+        CancelInvoke("PlayDialog");
         PlayDialog();
         // Speed is the fade time in seconds; volume changes 1/Speed per second, so Speed 2 fades
         // over two seconds.
         speed = 1f / Speed;
         fade = true;
-        if (!dialog.isPlaying)
+        if (!dialog.isPlaying && !StopDialog)
         {
             dialog.Play();
         }

@@ -265,6 +265,8 @@ public class Job09_RidesAndBoss : GameTest
         DayNightControl dn = EG.DayNight;
         Assert.Equal(DayNightStatus.Day, dn.Status);
         Assert.True(WaitFor(() => dn.changeDuration > 1, 25));
+        // A new world's fog asked for during the switch waits for it, then keeps the night's.
+        EG.ChangeWorld(0);
         Hit();
         Assert.True(EG.Pause);
         float at = dn.changeDuration;
@@ -282,6 +284,8 @@ public class Job09_RidesAndBoss : GameTest
         Assert.False(dn.change);
         Assert.Equal(dn.NightLightIntensity, dn.L.intensity);
         Assert.Equal(1f, dn.NightSky.color.a);
+        Runner.Wait(5);
+        Assert.Equal(dn.NightFog, RenderSettings.fogColor);
         Assert.Empty(Errors);
     }
 }

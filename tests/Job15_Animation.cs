@@ -90,7 +90,11 @@ public class Job15_Animation : GameTest
         Text outText = Build.Text(Build.UI("Out", ui.transform).transform, "FadingOut", "x");
         FadeOut fadeOut = Build.Add<FadeOut>(outText.transform.parent.gameObject, f => f.FadeDuartion = 1);
         Text inText = Build.Text(Build.UI("In", ui.transform).transform, "FadingIn", "y");
-        FadeIn fadeIn = Build.Add<FadeIn>(inText.transform.parent.gameObject, f => f.DelayTime = f.FadeDuartion = 0.5f);
+        FadeIn fadeIn = Build.Add<FadeIn>(inText.transform.parent.gameObject, f =>
+        {
+            f.DelayTime = f.FadeDuartion = 0.5f;
+            f.FadeOut = true;
+        });
         string finished = "";
         fadeOut.OnFadeFinish += t => finished += "out:" + t + " ";
         fadeIn.OnFadeFinish += t => finished += "in:" + t + " ";
@@ -106,6 +110,19 @@ public class Job15_Animation : GameTest
         Runner.Wait(1.6f);
         Assert.True(inText.color.a <= 0);
         Assert.EndsWith("in:FadeOut ", finished);
+        // Turned off and on, it fades in and out again; with the game paused (time scale 0) too.
+        fadeIn.gameObject.SetActive(false);
+        fadeIn.gameObject.SetActive(true);
+        Runner.Wait(0.6f);
+        Assert.InRange(inText.color.a, 0.9f, 1f);
+        Runner.Wait(1.6f);
+        Assert.True(inText.color.a <= 0);
+        Time.timeScale = 0;
+        fadeIn.gameObject.SetActive(false);
+        fadeIn.gameObject.SetActive(true);
+        Runner.Wait(0.6f);
+        Assert.InRange(inText.color.a, 0.9f, 1f);
+        Time.timeScale = 1;
         tint.SetActive(false);
         Assert.Equal(Color.black, image.color);
 

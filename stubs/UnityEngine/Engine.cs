@@ -195,7 +195,7 @@ namespace UnityEngine
             List<MonoBehaviour> list = new List<MonoBehaviour>();
             void Walk(GameObject g)
             {
-                if (onlyActive && !g.activeSelf) return;
+                if (onlyActive && g != root && !g.activeSelf) return;
                 list.AddRange(g.components.OfType<MonoBehaviour>().Where(m => !m.destroyed));
                 foreach (Transform t in g.transform.children.ToList()) Walk(t.gameObject);
             }
