@@ -27,8 +27,8 @@ public class GridView : MonoBehaviour {
 		if(DontShowButtenFech) {
 			HideFetchButton();
 		}else{
-			FetchCaption.text = Fa.faConvert("دریافت اطلاعات");
 			FetchCaption = FetchRecordsButton.GetComponentInChildren<Text>();
+			FetchCaption.text = Fa.faConvert("دریافت اطلاعات");
 		}
 	}
 
@@ -58,8 +58,8 @@ public class GridView : MonoBehaviour {
 	public rowControl AddRow (bool highlight ,params string[] text) 
 	{
 		rowHeight =RowTemplate.GetComponent<RectTransform>().rect.height;
-		// The count and content height are raised before the try, so when the row fails and null
-		// is returned, they stay raised.
+		// The count and content height are raised before the try; when the row fails, null is
+		// returned and both go back.
 		CountRecords ++;
 		
 		RectTransform rtc = ScrollContent.GetComponent<RectTransform> ();
@@ -134,6 +134,8 @@ public class GridView : MonoBehaviour {
 			
 		}catch{
 			
+			CountRecords --;
+			rtc.sizeDelta = new Vector2(rtc.rect.width, CountRecords* rowHeight+firstHeightSize);
 			return null;
 			
 		}
@@ -194,6 +196,8 @@ public class GridView : MonoBehaviour {
 			
 		}catch{
 			
+			CountRecords --;
+			rtc.sizeDelta = new Vector2(rtc.rect.width, CountRecords* rowHeight+firstHeightSize);
 			return null;
 			
 		}
@@ -267,6 +271,8 @@ public class GridView : MonoBehaviour {
 			
 		}catch{
 			
+			CountRecords --;
+			rtc.sizeDelta = new Vector2(rtc.rect.width, CountRecords* rowHeight+firstHeightSize);
 			return null;
 			
 		}
@@ -349,6 +355,8 @@ public class GridView : MonoBehaviour {
 			
 		}catch{
 			
+			CountRecords --;
+			rtc.sizeDelta = new Vector2(rtc.rect.width, CountRecords* rowHeight+firstHeightSize);
 			return null;
 			
 		}

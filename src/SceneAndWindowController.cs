@@ -391,6 +391,11 @@ public class SceneAndWindowController : MonoBehaviour
 
         //اضافه کردن پنجره به استک
         //Add window to stack
+        // A window already on the stack is moved to its top rather than pushed a second time.
+        object[] m = stackControl.ToArray();
+        stackControl.Clear();
+        for (int i = m.Length - 1; i >= 0; i--)
+            if ((int)m[i] != w) stackControl.Push(m[i]);
         stackControl.Push(w);
 
         //فعال کردن پنجره در صحنه
@@ -475,6 +480,9 @@ public class SceneAndWindowController : MonoBehaviour
                 var x = (int)stackControl.Pop();
                 InnerWindow[x].Window.SetActive(false);
             }
+            // The bottom window was hidden when the next one was shown over it.
+            if (stackControl.Count > 0 && HideBackWindow)
+                InnerWindow[(int)stackControl.Peek()].Window.SetActive(true);
         }
         else
         {

@@ -107,8 +107,9 @@ public class TouchRotate : MonoBehaviour
         Ray ray = Camera.main.ScreenPointToRay(posScreen);
         RaycastHit hit;
 
-        // On a miss the hit stays default and this returns the zero vector.
-        Physics.Raycast(ray, out hit, 200, ClickLayer);
+        // On a miss the last point of the drag is kept.
+        if (!Physics.Raycast(ray, out hit, 200, ClickLayer))
+            return secondTouchPosition;
 
         return hit.point;
     }

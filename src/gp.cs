@@ -351,8 +351,8 @@ public class gp : MonoBehaviour
         }
         foreach(Toggle T in SoundControls)
         {
-            // Setting isOn here invokes the listeners again when the value changes.
-            T.isOn = tg.isOn;
+            // Set without invoking the listeners, which would flip the volume again.
+            T.SetIsOnWithoutNotify(tg.isOn);
         }
     }
 

@@ -477,7 +477,8 @@ public class mainEventsStart : MonoBehaviour
         }
         foreach (Toggle tgs in SoundControls)
         {
-            tgs.isOn = tg.isOn;
+            // Set without invoking the listeners, which would flip the volume again.
+            tgs.SetIsOnWithoutNotify(tg.isOn);
         }
     }
     /// <summary>

@@ -53,6 +53,7 @@ public class Job03_Windows : GameTest
         swc.Back();
         Assert.Equal("LowCoin", Open());
         swc.HideAllInnerWindow();
+        Assert.Equal("Characters", Open());
         swc.Back();
         swc.BackWithoutEvent();
         Assert.Equal("Characters", swc.ActiveWindow());
@@ -84,6 +85,13 @@ public class Job03_Windows : GameTest
         swc.HideActiveWindow();
         Assert.Equal("", Open());
         Assert.Equal("Coin", swc.ActiveWindow());
+        // Showing a window lower on the stack moves it to the top.
+        swc.Show("Gem");
+        swc.Show("Coin");
+        swc.Back();
+        Assert.Equal("Gem", Open());
+        swc.Back();
+        Assert.Equal("", Open() + swc.ActiveWindow());
     }
 
     [Fact]

@@ -41,6 +41,39 @@ public class Job04_Sound : GameTest
         Assert.Empty(Errors);
     }
 
+    /// <summary>A second sound toggle in the menu's or the run's list, before the scene starts.</summary>
+    static void SecondToggle(string scene)
+    {
+        Toggle second = Build.Toggle(GameObject.Find("Canvas").transform, "TglSound2", true);
+        mainEventsStart menu = Object.FindObjectOfType<mainEventsStart>();
+        gp run = Object.FindObjectOfType<gp>();
+        if (menu != null) menu.SoundControls = new[] { menu.SoundControls[0], second };
+        if (run != null) run.SoundControls = new[] { run.SoundControls[0], second };
+    }
+
+    [Fact]
+    public void OneFlipOfTwoSoundTogglesSetsTheOtherAndTheMixerOnce()
+    {
+        Engine.SceneLoaded += SecondToggle;
+        try
+        {
+            ToMenu();
+            Assert.True(Runner.Click("TglSound2"));
+            Assert.False(SoundToggle().isOn);
+            Assert.Equal(-80f, Mixer("Volume"));
+            StartMission(0, true);
+            Assert.True(Runner.Click("BtnPause"));
+            Assert.True(Runner.Click("TglSound"));
+            Assert.True(System.Array.Find(Object.FindObjectsOfType<Toggle>(), t => t.name == "TglSound2").isOn);
+            Assert.Equal(0f, Mixer("Volume"));
+            Assert.Equal(1, PlayerPrefs.GetInt("Sound", 0));
+        }
+        finally
+        {
+            Engine.SceneLoaded -= SecondToggle;
+        }
+    }
+
     [Fact]
     public void TheAddTimeOfferSilencesTheSounds()
     {

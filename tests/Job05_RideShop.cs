@@ -39,6 +39,11 @@ public class Job05_RideShop : GameTest
         float spun = Preview().transform.localEulerAngles.y;
         Runner.Wait(1);
         Assert.Equal((spun + 10f) % 360f, Preview().transform.localEulerAngles.y, 1);
+        // A drag to the right that leaves the model still spins it to the right.
+        Runner.Drag(430, 900);
+        spun = Preview().transform.localEulerAngles.y;
+        Runner.Wait(1);
+        Assert.Equal((spun + 10f) % 360f, Preview().transform.localEulerAngles.y, 1);
         Assert.True(Runner.Click("BtnNextRide"));
         Assert.Equal("RidePreview1(Clone)", Preview().name);
         Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("RidePreview"));

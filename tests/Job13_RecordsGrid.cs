@@ -20,7 +20,6 @@ public class Job13_RecordsGrid : GameTest
         GridView grid = Build.Add<GridView>(window, g =>
         {
             g.FetchRecordsButton = fetch;
-            g.FetchCaption = fetch.GetComponentInChildren<Text>();
             g.MaximumRecords = maximum;
             g.RowTemplate = Prefabs.RecordRow;
             g.ScrollContent = content;

@@ -93,6 +93,15 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+
+        /// <summary>Sets the value as isOn does, without invoking this toggle's onValueChanged.</summary>
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            ToggleEvent listeners = onValueChanged;
+            onValueChanged = new ToggleEvent();
+            isOn = value;
+            onValueChanged = listeners;
+        }
     }
 
     public class ToggleGroup : Behaviour
