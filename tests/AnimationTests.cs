@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Xunit;
 
 // Helpers that no scene holds are added to new objects after the boot, as a scene would hold them.
-public class Job15_Animation : GameTest
+public class AnimationTests : GameTest
 {
     public class EnableCounter : MonoBehaviour
     {

@@ -1,10 +1,10 @@
-// Job 6: gems into coins, the free-coin video, the gem store (unpaid and paid), and awards saved or
+// Gems into coins, the free-coin video, the gem store (unpaid and paid), and awards saved or
 // handed out by the server.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job06_CoinsGems : GameTest
+public class CoinsGemsTests : GameTest
 {
     static string Message() => MSGBox.Instance.txtShow.text.Replace("\r\n", " ");
 

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job12_ProfileServer : GameTest
+public class ProfileServerTests : GameTest
 {
     // Frames until the condition holds, for answers over HTTP (10 s of real time at most).
     static bool WaitNet(Func<bool> condition)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job11_BannerAds : GameTest
+public class BannerAdsTests : GameTest
 {
     static AndroidJavaObject.Record[] Calls(string method)
     {

@@ -1,11 +1,11 @@
-// Job 1: the splash fades in after its delay, then the menu loads while the progress bar rises.
+// The splash fades in after its delay, then the menu loads while the progress bar rises.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job01_Splash : GameTest
+public class SplashTests : GameTest
 {
     static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().First(c => c.name == name);
 

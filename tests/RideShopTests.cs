@@ -1,11 +1,11 @@
-// Job 5: the ride shop of the menu: browsing, the preview turned by touch and by itself, the typed
+// The ride shop of the menu: browsing, the preview turned by touch and by itself, the typed
 // description, buying, the ride in use, the ten videos that buy ride 0, and leaving the shop.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job05_RideShop : GameTest
+public class RideShopTests : GameTest
 {
     mainEventsStart menu;
 

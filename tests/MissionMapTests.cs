@@ -1,11 +1,11 @@
-// Job 8: the mission map: missions open in turn, a chosen mission shows its goal and is remembered,
+// The mission map: missions open in turn, a chosen mission shows its goal and is remembered,
 // the list scrolls to it, and Play or the endless mode load the run.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job08_MissionMap : GameTest
+public class MissionMapTests : GameTest
 {
     static ML Map() => Object.FindObjectOfType<ML>();
 

@@ -1,4 +1,4 @@
-// Job 4: the sound toggles and the mixer, silence while paused or offered more time, the music of
+// The sound toggles and the mixer, silence while paused or offered more time, the music of
 // the menu and of a run, ToggleControl and IFStatement.
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job04_Sound : GameTest
+public class SoundTests : GameTest
 {
     static float Mixer(string name)
     {

@@ -1,11 +1,11 @@
-// Job 2: the first start's balance, the encrypted saves read back the same, and a restart shows the
+// The first start's balance, the encrypted saves read back the same, and a restart shows the
 // same balances.
 using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job02_Wallet : GameTest
+public class WalletTests : GameTest
 {
     /// <summary>As a restart of the host: the preferences are read again from their file.</summary>
     static void Restart() => PlayerPrefs.FilePath = PlayerPrefs.FilePath;

@@ -1,10 +1,10 @@
-// Job 3: the window stack of SceneAndWindowController, its Escape/Back events, and MSGBox.
+// The window stack of SceneAndWindowController, its Escape/Back events, and MSGBox.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job03_Windows : GameTest
+public class WindowsTests : GameTest
 {
     readonly List<string> events = new List<string>();
     SceneAndWindowController swc;

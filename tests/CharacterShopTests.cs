@@ -1,9 +1,9 @@
-// Job 7: the character shop: buying, choosing an owned character, and what the choice gives a run.
+// The character shop: buying, choosing an owned character, and what the choice gives a run.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job07_CharacterShop : GameTest
+public class CharacterShopTests : GameTest
 {
     static charControl Shop() => SceneAndWindowController.Instance.InnerWindow.Single(w => w.RootName == "Characters").Window.GetComponent<charControl>();
 

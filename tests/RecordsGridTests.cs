@@ -5,7 +5,7 @@ using Xunit;
 
 // No scene of the game holds a GridView, so each test builds a records window in the menu's canvas
 // from the host's builders, with the fetch button as the content's first child under the rows.
-public class Job13_RecordsGrid : GameTest
+public class RecordsGridTests : GameTest
 {
     static readonly Color Odd = Color.white, Even = Color.gray, High = Color.yellow;
 

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job14_StoreLinks : GameTest
+public class StoreLinksTests : GameTest
 {
     static object[] Args(string method)
     {

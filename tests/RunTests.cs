@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Job 9: a run in the Play scene, its GameOver, GameFinish, add-time offer, Replay and help panel.</summary>
-public class Job09_Run : GameTest
+/// <summary>A run in the Play scene, its GameOver, GameFinish, add-time offer, Replay and help panel.</summary>
+public class RunTests : GameTest
 {
     static GameObject Player => gp.Instance.Player;
     static EnvironmentGenerator EG => EnvironmentGenerator.Instance;

@@ -1,11 +1,11 @@
-// Job 9, rides and the boss: a ride's health, shield and release, Forghon and RideReuse bought on
+// Rides and the boss: a ride's health, shield and release, Forghon and RideReuse bought on
 // their clocks, the boss's keys then the item, a GetItem mission won or lost, and day and night.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Job09_RidesAndBoss : GameTest
+public class RidesAndBossTests : GameTest
 {
     static MovementControl MC => MovementControl.Instance;
     static EnvironmentGenerator EG => EnvironmentGenerator.Instance;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Job10_VideoAds : GameTest
+public class VideoAdsTests : GameTest
 {
     static string Text(string name)
     {
