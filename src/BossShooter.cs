@@ -93,9 +93,9 @@ public class BossShooter : MonoBehaviour
             if (createKey && gp.Instance.GT == GameType.GetItem)
             {
                 if (gp.Instance.KeyCount > gp.Instance.currentKey)
-                    tmp = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation) as GameObject;
+                    tmp = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation);
                 else
-                    tmp = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation) as GameObject;
+                    tmp = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation);
                 tmp.GetComponent<AAAnimation>().SetNewState(Random.Range(0, 2));
                 rgTmp = tmp.GetComponent<Rigidbody>();
                 Invoke("AddForceKey", DelayToThrow);
@@ -110,12 +110,12 @@ public class BossShooter : MonoBehaviour
                 {
                         
                     case 1:
-                        obsGen.Add (tmp = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation) as GameObject);
+                        obsGen.Add (tmp = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation));
                         rgTmp = tmp.GetComponent<Rigidbody>();
                         Invoke("AddForce", DelayToThrow);
                         break;
                     case 2:
-                        obsGen.Add (tmp2 = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation) as GameObject);
+                        obsGen.Add (tmp2 = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation));
                         rgTmp2 = tmp2.GetComponent<Rigidbody>();
                         // Gravity stays off until AddForce2 runs, so this obstacle hangs at
                         // Location2 for DelayToThrow seconds.

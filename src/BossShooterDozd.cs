@@ -109,7 +109,7 @@ public class BossShooterDozd : MonoBehaviour
 
     public void Partab()
     {
-        obsGen.Add(tmp2 = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation) as GameObject);
+        obsGen.Add(tmp2 = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation));
         rgTmp2 = tmp2.GetComponent<Rigidbody>();
         // Gravity stays off until AddForce2 runs, so the obstacle hangs at Location2.
         rgTmp2.useGravity = false;
@@ -117,7 +117,7 @@ public class BossShooterDozd : MonoBehaviour
     }
     public void Lagad()
     {
-        obsGen.Add(tmp = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation) as GameObject);
+        obsGen.Add(tmp = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation));
         rgTmp = tmp.GetComponent<Rigidbody>();
         DozdDialogControl.Instance.PlayPartab();
     }
@@ -125,9 +125,9 @@ public class BossShooterDozd : MonoBehaviour
     public void PartabKey()
     {
         if (gp.Instance.KeyCount > gp.Instance.currentKey)
-            tmp = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation) as GameObject;
+            tmp = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation);
         else
-            tmp = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation) as GameObject;
+            tmp = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation);
         // The key or item spawned here gets no impulse, because AddForceKey has no body.
         tmp.GetComponent<AAAnimation>().SetNewState(Random.Range(0, 2));
         DozdDialogControl.Instance.PlayPartabItem();

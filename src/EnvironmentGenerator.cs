@@ -483,14 +483,14 @@ public class EnvironmentGenerator : MonoBehaviour {
 			// The star is created on the frame that reaches or passes that metre, however far a
 			// frame goes; the gap adjustments below keep obstacles away from it.
 			if (!createRecord && (int)System.Math.Round (Meters, 0) >= record - 30 && (int)System.Math.Round (Meters - GameSpeed * Time.deltaTime, 0) <= record - 30) {
-				GameObject Star = (GameObject)Instantiate (StarForDistance, StarLocation.transform.position, new Quaternion ());
+				GameObject Star = Instantiate (StarForDistance, StarLocation.transform.position, new Quaternion ());
 				Star.transform.parent = ParentsObject.transform;
 				createRecord = true;
 			}
 			break;
 		case GameType.Endless:
 			if (!createRecord && (int)System.Math.Round (Meters, 0) >= record - 30 && (int)System.Math.Round (Meters - GameSpeed * Time.deltaTime, 0) <= record - 30) {
-				GameObject RecordStar = (GameObject)Instantiate (StarForRecord, StarLocation.transform.position, new Quaternion ());
+				GameObject RecordStar = Instantiate (StarForRecord, StarLocation.transform.position, new Quaternion ());
 				RecordStar.transform.parent = ParentsObject.transform;
 				createRecord = true;
 			}
@@ -510,7 +510,7 @@ public class EnvironmentGenerator : MonoBehaviour {
 
 			//Create Obstacles
 			if (Worlds [CurrentWorldIndex].Obstacles.Length > 0) {
-				lastObsGO = (GameObject)Instantiate (
+				lastObsGO = Instantiate (
 					Worlds [CurrentWorldIndex].Obstacles [UnityEngine.Random.Range (0, Worlds [CurrentWorldIndex].Obstacles.Length)],
 					ObstaclesLocation.transform.position, new Quaternion ()
 				);
@@ -549,7 +549,7 @@ public class EnvironmentGenerator : MonoBehaviour {
 						// HeightAccordingRide must hold that index.
 						point = Random.Range (0, HeightAccordingRide [MovementControl.Instance.rideIndex]);
 					}
-					GameObject newcoin = (GameObject)Instantiate (
+					GameObject newcoin = Instantiate (
 						Coins [coinIndex],
 						new Vector3 (ObstaclesLocation.transform.position.x + distanceCoin, Coins [coinIndex].transform.position.y + point, Coins [coinIndex].transform.position.z),
 						new Quaternion ()
@@ -573,12 +573,12 @@ public class EnvironmentGenerator : MonoBehaviour {
 					                          VariationCreateAtmosphericObstaclesHeight.Minimum,
 					                          VariationCreateAtmosphericObstaclesHeight.Maximum);
 
-				GameObject Batm = (GameObject)Instantiate (Worlds [CurrentWorldIndex].AtmosphericObstacle,
+				GameObject Batm = Instantiate (Worlds [CurrentWorldIndex].AtmosphericObstacle,
 					                  new Vector3 (ObstaclesLocation.transform.position.x + 30, atmObstacleHeight, Worlds [CurrentWorldIndex].AtmosphericObstacle.transform.position.z),
 					                  Worlds [CurrentWorldIndex].AtmosphericObstacle.transform.rotation);
 
 				Batm.transform.parent = ParentsObject.transform;
-				GameObject temp = Instantiate (AtomAlarm, new Vector3 (AtomAlarm.transform.position.x, AtomAlarm.transform.position.y, AtomAlarm.transform.position.z), AtomAlarm.transform.rotation) as GameObject;
+				GameObject temp = Instantiate (AtomAlarm, new Vector3 (AtomAlarm.transform.position.x, AtomAlarm.transform.position.y, AtomAlarm.transform.position.z), AtomAlarm.transform.rotation);
 				Image temi = temp.GetComponentInChildren <Image> ();
 				// The alarm icon is moved to the obstacle's screen height so it points at what is
 				// coming.
@@ -609,7 +609,7 @@ public class EnvironmentGenerator : MonoBehaviour {
 					} else {
 						point = Random.Range (0, HeightAccordingRide [MovementControl.Instance.rideIndex]);
 					}
-					GameObject newcoin = (GameObject)Instantiate (
+					GameObject newcoin = Instantiate (
 						Coins [coinIndex],
 						new Vector3 (ObstaclesLocation.transform.position.x + distanceCoin, Coins [coinIndex].transform.position.y + point, Coins [coinIndex].transform.position.z),
 						new Quaternion ()
@@ -641,7 +641,7 @@ public class EnvironmentGenerator : MonoBehaviour {
 					}
 				}
 
-				GameObject ride = (GameObject)Instantiate (
+				GameObject ride = Instantiate (
 					BonusRide,
 					BonusRideLocation.transform.position + new Vector3 (height, UnityEngine.Random.Range (1, 3) + 0.5f, 0), BonusRide.transform.rotation
 				);
@@ -673,7 +673,7 @@ public class EnvironmentGenerator : MonoBehaviour {
 					}
 				}
 
-				GameObject gem = (GameObject)Instantiate (
+				GameObject gem = Instantiate (
 					BonusGem,
 					BonusRideLocation.transform.position + new Vector3 (heightObs, height + 0.5f, 0),
 					BonusGem.transform.rotation
@@ -823,7 +823,7 @@ public class EnvironmentGenerator : MonoBehaviour {
 			}
 			// Any old storm object is destroyed before a new one is made, so only one exists at a
 			// time.
-			DustStrom = (GameObject)Instantiate (Worlds [current].DustStorm, Worlds [current].DustStorm.transform.position, Worlds [current].DustStorm.transform.rotation);
+			DustStrom = Instantiate (Worlds [current].DustStorm, Worlds [current].DustStorm.transform.position, Worlds [current].DustStorm.transform.rotation);
 		} else {
 			Invoke ("DisStorm", Worlds [current].delayStartStorm);
 		}

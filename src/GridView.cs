@@ -117,8 +117,7 @@ public class GridView : MonoBehaviour {
 			rc.SetText(text);
 			
 			// Only the first button is hidden. Any others stay as the template left them.
-			Button rb = rc.buttons[0] as Button;
-			rb.gameObject.SetActive(false);
+			rc.buttons[0].gameObject.SetActive(false);
 			
 			// Hides only when the count equals the limit exactly. A limit of zero or below never
 			// triggers it.
@@ -252,9 +251,7 @@ public class GridView : MonoBehaviour {
 			rc.SetText(text);
 
 			// Only the first button gets the action.
-			Button rb = rc.buttons[0] as Button;
-
-			rb.onClick.AddListener(() => {
+			rc.buttons[0].onClick.AddListener(() => {
 
 				action();
 			});
@@ -330,14 +327,12 @@ public class GridView : MonoBehaviour {
 			for(int i =0 ; i< rc.buttons.Length;i++)
 			{
 				
-				Button rb = rc.buttons[i] as Button;
-				
 				// Copied into a local per pass so each listener calls its own action rather than a
 				// shared loop variable. The action array must have at least as many entries as
 				// rc.buttons, or the index throws and the catch returns null.
 				System.Action ac = action[i];
 				
-				rb.onClick.AddListener(() => {
+				rc.buttons[i].onClick.AddListener(() => {
 					
 					ac();
 				});

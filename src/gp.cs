@@ -102,7 +102,7 @@ public class gp : MonoBehaviour
         pIndex.Load("PlayerSel");
         music.MusicClips = initGame.Mission.Music;
         music.FadeIn(2f);
-        Player = Instantiate(Players[(int)pIndex]) as GameObject;
+        Player = Instantiate(Players[(int)pIndex]);
         MovementControl mc = GetComponent<MovementControl>();
         mc.Player = Player;
         PlayerShadow.gameObject.transform.position = new Vector3(100, PlayerShadow.gameObject.transform.position.y, 9.5f);

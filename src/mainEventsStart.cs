@@ -347,7 +347,7 @@ public class mainEventsStart : MonoBehaviour
         {
             VideoRide.Fade(1);
         }
-        ridePointer = (GameObject)GameObject.Instantiate(RidesShow[currentRide].RidesShow, ShowRidesLocation.transform.position, Quaternion.Euler(0, 135, 0));
+        ridePointer = GameObject.Instantiate(RidesShow[currentRide].RidesShow, ShowRidesLocation.transform.position, Quaternion.Euler(0, 135, 0));
         if (!enterRideShow)
         {
             GameObject.Instantiate(PrefabEffectRide, ShowRidesLocation.transform.position, Quaternion.identity);
