@@ -220,8 +220,7 @@ public class DayNightControl : MonoBehaviour
         {
             A *= -1;
         }
-        Source = new Color(Source.r + R, Source.g + G, Source.b + B, Source.a + A);
-        return Source;
+        return new Color(Source.r + R, Source.g + G, Source.b + B, Source.a + A);
     }
     /// <summary>
     /// Applies a state instantly and cancels a running switch. A pending fog transition is left as

@@ -54,8 +54,7 @@ public class FadeControl_Old : MonoBehaviour
     }
     public Color FadeOutProcess(Color Current, float alpha)
     {
-        Color c = new Color(Current.r, Current.g, Current.b, alpha);
-        return c;
+        return new Color(Current.r, Current.g, Current.b, alpha);
     }
 
     public void GetAndHideObject()

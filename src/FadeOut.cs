@@ -47,8 +47,7 @@ public class FadeOut : MonoBehaviour
     }
     public Color FadeOutProcess(Color Current, float alpha)
     {
-        Color c = new Color(Current.r, Current.g, Current.b, alpha);
-        return c;
+        return new Color(Current.r, Current.g, Current.b, alpha);
     }
 
     public void GetAndHideObject()

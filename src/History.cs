@@ -49,8 +49,7 @@ public class History
     void SetProp(string ToCreate)
     {
         string[] PartsData = ToCreate.Split(';');
-        PropertyInfo[] propertyInfos;
-        propertyInfos = GetType().GetProperties();
+        PropertyInfo[] propertyInfos = GetType().GetProperties();
 
         for (int i = 0; i < propertyInfos.Length; i++)
         {
@@ -96,8 +95,7 @@ public class History
     public override string ToString()
     {
         string Source = string.Empty;
-        PropertyInfo[] propertyInfos;
-        propertyInfos = GetType().GetProperties();
+        PropertyInfo[] propertyInfos = GetType().GetProperties();
         foreach (var item in propertyInfos)
         {
             Source += item.GetValue(this, null).ToString() + ";";

@@ -79,8 +79,7 @@ public class PublicDataControl
     public override string ToString()
     {
         string Source = string.Empty;
-        PropertyInfo[] propertyInfos;
-        propertyInfos = GetType().GetProperties();
+        PropertyInfo[] propertyInfos = GetType().GetProperties();
         foreach (var item in propertyInfos)
         {
             // Throws if any property value is null.
@@ -120,8 +119,7 @@ public class PublicDataControl
         // Field i maps to property i, so a save with fewer fields throws an index error and a
         // malformed field throws in Parse.
         string[] PartsData = ToCreate.Split(';');
-        PropertyInfo[] propertyInfos;
-        propertyInfos = GetType().GetProperties();
+        PropertyInfo[] propertyInfos = GetType().GetProperties();
 
         for (int i = 0; i < propertyInfos.Length; i++)
         {

@@ -30,8 +30,7 @@ public class RideInformation
     public override string ToString()
     {
 
-        string Data;
-        Data = "";
+        string Data = "";
         // Desc is refreshed here so the saved string carries the current Description.
         Desc = Description;
         PropertyInfo[] PI = this.GetType().GetProperties();

@@ -62,18 +62,16 @@ public struct SealedFloat : IFormattable
 
     public static SealedFloat operator +(SealedFloat v, float v2)
     {
-        var sd = v;
-        sd.Value = sd.Value + v2;
+        v.Value = v.Value + v2;
 
-        return sd;
+        return v;
     }
 
     public static SealedFloat operator -(SealedFloat v, float v2)
     {
-        var sd = v;
-        sd.Value = sd.Value - v2;
+        v.Value = v.Value - v2;
 
-        return sd;
+        return v;
     }
 
     public static implicit operator int(SealedFloat v)
@@ -106,8 +104,7 @@ public struct SealedFloat : IFormattable
 
     public void Save(string Name)
     {
-        var vv = string.Format("{0};{1};{2}", FakeValue, baseVal, val);
-        PlayerPrefs.SetString(Name.Encrypt(), vv.Encrypt());
+        PlayerPrefs.SetString(Name.Encrypt(), string.Format("{0};{1};{2}", FakeValue, baseVal, val).Encrypt());
         PlayerPrefs.Save();
     }
 
@@ -115,12 +112,11 @@ public struct SealedFloat : IFormattable
     {
         // A missing key yields an empty string after the round trip and leaves the fields
         // unchanged.
-        var Get = PlayerPrefs.GetString(Name.Encrypt(), string.Empty.Encrypt());
-        Get = Get.Decrypt();
+        var saved = PlayerPrefs.GetString(Name.Encrypt(), string.Empty.Encrypt()).Decrypt();
 
-        if (Get != string.Empty)
+        if (saved != string.Empty)
         {
-            var v = Get.Split(';');
+            var v = saved.Split(';');
             FakeValue = float.Parse(v[0]);
             baseVal = double.Parse(v[1]);
             val = double.Parse(v[2]);

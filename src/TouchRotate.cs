@@ -93,8 +93,7 @@ public class TouchRotate : MonoBehaviour
     {
         timeBetweenTouch = Time.timeSinceLevelLoad;
 
-        var g = GetTag(Pos);
-        if (g == null) return;
+        if (GetTag(Pos) == null) return;
 
         Rotate = true;
 

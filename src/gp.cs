@@ -154,10 +154,9 @@ public class gp : MonoBehaviour
             getTime.Instance.timeElapse = 0;
             getTime.Instance.CountDown = false;
         }
-        bool state=false;
         // Sound is on unless it was saved as 0. The mixer takes 0 for full volume and -80 for
         // silence.
-        state = System.Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
+        bool state = System.Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
         
 
         foreach (Toggle item in SoundControls)

@@ -147,9 +147,8 @@ public class mainEventsStart : MonoBehaviour
         }
 
         #region Mute/UnMute Sound
-        bool s = false;
         // Sound defaults to on (1) when no preference has been saved.
-        s = Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
+        bool s = Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
         foreach (Toggle tg in SoundControls)
         {
             tg.isOn = s;
