@@ -306,7 +306,7 @@ public class mainEventsStart : MonoBehaviour
     }
     public void HideRides()
     {
-        UIRides.GetComponent<FadeControl>().Fade(1);
+        UIRides.GetComponent<FadeControl>().Fade((int)FadeType.FadeOut);
         aaCamera.SetNewState(aaCameraIndex);
         ShowRidesLocation.SetActive(false);
     }
@@ -332,7 +332,7 @@ public class mainEventsStart : MonoBehaviour
             }
             else
             {
-                VideoRide.Fade(0);
+                VideoRide.Fade((int)FadeType.FadeIn);
                 btnVideoRide.interactable = TapsellControl.available_UnlockDevice;
                 if (!TapsellControl.available_UnlockDevice)
                 {
@@ -344,7 +344,7 @@ public class mainEventsStart : MonoBehaviour
         }
         else if (VideoRide.gameObject.activeSelf)
         {
-            VideoRide.Fade(1);
+            VideoRide.Fade((int)FadeType.FadeOut);
         }
         ridePointer = GameObject.Instantiate(RidesShow[currentRide].RidesShow, ShowRidesLocation.transform.position, Quaternion.Euler(0, 135, 0));
         if (!enterRideShow)
@@ -418,7 +418,7 @@ public class mainEventsStart : MonoBehaviour
             tglUse.gameObject.SetActive(true);
             if (currentRide == 0)
             {
-                VideoRide.Fade(1);
+                VideoRide.Fade((int)FadeType.FadeOut);
             }
         }
         else
@@ -449,7 +449,7 @@ public class mainEventsStart : MonoBehaviour
                     PricePanel.SetActive(false);
                     btnBuy.gameObject.SetActive(false);
                     tglUse.gameObject.SetActive(true);
-                    VideoRide.Fade(1);
+                    VideoRide.Fade((int)FadeType.FadeOut);
                 }
             }
         }
