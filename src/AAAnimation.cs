@@ -84,12 +84,12 @@ public class AAAnimation : MonoBehaviour {
 		
 		// currentIndex is set to -1 first so SetNewState does not return early for the index
 		// picked in the Inspector.
-		int sc = currentIndex;
+		int startIndex = currentIndex;
 		currentIndex = -1;
 
 		Active = true;
 
-		SetNewState(sc);
+		SetNewState(startIndex);
 	}
 	
 	// Update is called once per frame

@@ -573,17 +573,17 @@ public class EnvironmentGenerator : MonoBehaviour {
 					                          VariationCreateAtmosphericObstaclesHeight.Minimum,
 					                          VariationCreateAtmosphericObstaclesHeight.Maximum);
 
-				GameObject Batm = Instantiate (Worlds [CurrentWorldIndex].AtmosphericObstacle,
+				GameObject atmosphericObstacle = Instantiate (Worlds [CurrentWorldIndex].AtmosphericObstacle,
 					                  new Vector3 (ObstaclesLocation.transform.position.x + 30, atmObstacleHeight, Worlds [CurrentWorldIndex].AtmosphericObstacle.transform.position.z),
 					                  Worlds [CurrentWorldIndex].AtmosphericObstacle.transform.rotation);
 
-				Batm.transform.parent = ParentsObject.transform;
-				GameObject temp = Instantiate (AtomAlarm, new Vector3 (AtomAlarm.transform.position.x, AtomAlarm.transform.position.y, AtomAlarm.transform.position.z), AtomAlarm.transform.rotation);
-				Image temi = temp.GetComponentInChildren <Image> ();
+				atmosphericObstacle.transform.parent = ParentsObject.transform;
+				GameObject alarm = Instantiate (AtomAlarm, new Vector3 (AtomAlarm.transform.position.x, AtomAlarm.transform.position.y, AtomAlarm.transform.position.z), AtomAlarm.transform.rotation);
+				Image alarmImage = alarm.GetComponentInChildren <Image> ();
 				// The alarm icon is moved to the obstacle's screen height so it points at what is
 				// coming.
-				Vector3 tewr = cam.WorldToScreenPoint (Batm.transform.position);
-				temi.GetComponent<RectTransform> ().position = new Vector3 (temi.GetComponent<RectTransform> ().position.x, tewr.y, temi.transform.localPosition.z);
+				Vector3 obstacleOnScreen = cam.WorldToScreenPoint (atmosphericObstacle.transform.position);
+				alarmImage.GetComponent<RectTransform> ().position = new Vector3 (alarmImage.GetComponent<RectTransform> ().position.x, obstacleOnScreen.y, alarmImage.transform.localPosition.z);
 			}
 		}
 

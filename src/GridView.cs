@@ -358,7 +358,7 @@ public class GridView : MonoBehaviour {
 	}
 	public void HideFetchButton(){
 		
-		float rowHeight =ScrollContent.GetComponent<RectTransform>().rect.height;
+		float contentHeight =ScrollContent.GetComponent<RectTransform>().rect.height;
 		
 		FetchRecordsButton.gameObject.SetActive(false);
 		
@@ -366,7 +366,7 @@ public class GridView : MonoBehaviour {
 		
 		// Subtracts firstHeightSize from the current height rather than setting a fixed value.
 		// With the example above, 250 becomes 150.
-		rt.sizeDelta = new Vector2(rt.rect.width,rowHeight-firstHeightSize);
+		rt.sizeDelta = new Vector2(rt.rect.width,contentHeight-firstHeightSize);
 	}
 
 

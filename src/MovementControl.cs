@@ -760,23 +760,23 @@ public class MovementControl : MonoBehaviour {
         if (gp.Instance.GT != GameType.Endless &&  gp.Instance.Success == 100)
             Con += gp.Instance.Award;
         PublicDataControl.PDC.Gem = gem - baseGem;
-        SealedFloat Con5 = 0;
+        SealedFloat bonusCoin = 0;
         switch (gp.Instance.pIndex)
         {
             case PackageTypes.Star:
-                Con5 = 0;
+                bonusCoin = 0;
                 break;
             case PackageTypes.Standard:
-                Con5 = LevelCon;
+                bonusCoin = LevelCon;
                 break;
             case PackageTypes.Professional:
-                Con5 = LevelCon * 2;
+                bonusCoin = LevelCon * 2;
                 break;
             default:
                 break;
         }
         finalCoin += LevelCon;
-        PublicDataControl.PDC.Coin = (float)(Con + (float)Con5) / 100.0;
+        PublicDataControl.PDC.Coin = (float)(Con + (float)bonusCoin) / 100.0;
         PublicDataControl.PDC.Save();
         EnvironmentGenerator.Instance.SaveLastBonusGem();
     }
@@ -790,22 +790,22 @@ public class MovementControl : MonoBehaviour {
         {
             PublicDataControl.PDC.Coin += (float)finalCoin / 100.0;
             PublicDataControl.PDC.Save();
-            SealedFloat Con5 = 0;
+            SealedFloat bonusCoin = 0;
             switch (gp.Instance.pIndex)
             {
                 case PackageTypes.Star:
-                    Con5 = 0;
+                    bonusCoin = 0;
                     break;
                 case PackageTypes.Standard:
-                    Con5 = LevelCon;
+                    bonusCoin = LevelCon;
                     break;
                 case PackageTypes.Professional:
-                    Con5 = LevelCon * 2;
+                    bonusCoin = LevelCon * 2;
                     break;
                 default:
                     break;
             }
-            txtCoinLevel.text = string.Format("{0} + {1}", LevelCon + (float)LevelCon, Con5);
+            txtCoinLevel.text = string.Format("{0} + {1}", LevelCon + (float)LevelCon, bonusCoin);
             btnDoubleCoin.gameObject.SetActive(false);
             Invoke("HideGameFinish", 15);
         }
@@ -1064,22 +1064,22 @@ public class MovementControl : MonoBehaviour {
         }
         txtMeter.text = Math.Round(EnvironmentGenerator.Instance.Meters, 0).ToString("###,##0");
 
-        SealedFloat Con5 = 0;
+        SealedFloat bonusCoin = 0;
         switch (gp.Instance.pIndex)
         {
             case PackageTypes.Star:
-                Con5 = 0;
+                bonusCoin = 0;
                 break;
             case PackageTypes.Standard:
-                Con5 = LevelCon;
+                bonusCoin = LevelCon;
                 break;
             case PackageTypes.Professional:
-                Con5 = LevelCon * 2;
+                bonusCoin = LevelCon * 2;
                 break;
             default:
                 break;
         }
-        txtCoinLevel.text = string.Format("{0} + {1}", LevelCon, Con5);
+        txtCoinLevel.text = string.Format("{0} + {1}", LevelCon, bonusCoin);
         txtGemLevel.text = LevelGem.ToString();
 
         // Score is meters times 10, plus level coins times 2, plus level gems times 100. For

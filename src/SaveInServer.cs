@@ -139,12 +139,12 @@ public class SaveInServer : MonoBehaviour {
             {
                 yield break;
             }
-            string s2 = Encryptor.Decrypt(www.text);
+            string data = Encryptor.Decrypt(www.text);
             Award a = null;
-            if (s2 != string.Empty)
+            if (data != string.Empty)
             {
                 a = new Award();
-                string[] d = s2.Split(';');
+                string[] d = data.Split(';');
                 a.ID = int.Parse(d[0]);
                 a.Amount = int.Parse(d[1]);
                 a.Desc = d[2];

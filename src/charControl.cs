@@ -25,7 +25,7 @@ public class charControl : MonoBehaviour {
 
     /// <summary>
     /// Owned characters have their buy UI hidden. Each button captures its own index through the
-    /// local is1.
+    /// local buyIndex.
     /// </summary>
     void Awake()
     {
@@ -36,8 +36,8 @@ public class charControl : MonoBehaviour {
             item.Lock.Load(item.Name+"Lock");
             if (item.Lock == 100)
                 ShowTruePlayer(item);
-            int is1 = index;
-            item.BtnBuy.onClick.AddListener(() => Buy(is1));
+            int buyIndex = index;
+            item.BtnBuy.onClick.AddListener(() => Buy(buyIndex));
             index++;
         }
 

@@ -348,10 +348,10 @@ public class gp : MonoBehaviour
             MasterGroup.SetFloat("Volume", 0);
             PlayerPrefs.SetInt("Sound", 1);
         }
-        foreach(Toggle T in SoundControls)
+        foreach(Toggle toggle in SoundControls)
         {
             // Set without invoking the listeners, which would flip the volume again.
-            T.SetIsOnWithoutNotify(tg.isOn);
+            toggle.SetIsOnWithoutNotify(tg.isOn);
         }
     }
 

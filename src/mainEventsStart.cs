@@ -148,14 +148,14 @@ public class mainEventsStart : MonoBehaviour
 
         #region Mute/UnMute Sound
         // Sound defaults to on (1) when no preference has been saved.
-        bool s = Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
+        bool soundOn = Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
         foreach (Toggle tg in SoundControls)
         {
-            tg.isOn = s;
+            tg.isOn = soundOn;
             // Each toggle passes itself, so MuteUnMuteSound knows which toggle the player touched.
             tg.onValueChanged.AddListener((v) => { MuteUnMuteSound(tg); });
         }
-        if (s)
+        if (soundOn)
         {
             // 0 dB is full level and -80 dB is effectively silent on the mixer's exposed "Volume"
             // parameter.
@@ -379,15 +379,15 @@ public class mainEventsStart : MonoBehaviour
     /// ride in use off leaves no ride selected (-1). createRideShow sets the toggle for each ride it
     /// shows, which also lands here: a ride not in use turned off keeps the selection.
     /// </summary>
-    void UseChangeValue(bool s)
+    void UseChangeValue(bool use)
     {
-        if (s)
+        if (use)
         {
             for (int i = 0; i < RidesShow.Length; i++)
             {
                 if (i == currentRide)
                 {
-                    RidesShow[i].Use = s;
+                    RidesShow[i].Use = use;
                     initGame.RideIndex = currentRide;
                 }
                 else RidesShow[i].Use = false;
@@ -396,7 +396,7 @@ public class mainEventsStart : MonoBehaviour
         }
         else
         {
-            RidesShow[currentRide].Use = s;
+            RidesShow[currentRide].Use = use;
             if ((int)initGame.RideIndex == currentRide)
                 initGame.RideIndex = -1;
             RidesShow[currentRide].Save();
