@@ -28,12 +28,12 @@ public class BossShooter : MonoBehaviour
 
     public float Preiod;
     public bool Active;
-    float preiod;
+    float lastThrowTime;
 
-    GameObject tmp;
-    GameObject tmp2;
-    Rigidbody rgTmp;
-    Rigidbody rgTmp2;
+    GameObject groundThrow;
+    GameObject skyThrow;
+    Rigidbody groundThrowBody;
+    Rigidbody skyThrowBody;
 
     public Animator InnerAnim;
     List<GameObject> obsGen = new List<GameObject>();
@@ -50,7 +50,7 @@ public class BossShooter : MonoBehaviour
     public void Revive()
     {
         // Restarting the timer makes the first throw after revival wait a full Preiod.
-        preiod = Time.timeSinceLevelLoad;
+        lastThrowTime = Time.timeSinceLevelLoad;
         Active = true;
         
         if (InnerAnim != null)
@@ -84,20 +84,20 @@ public class BossShooter : MonoBehaviour
             return;
         }
 
-        if (preiod + Preiod <= Time.timeSinceLevelLoad)
+        if (lastThrowTime + Preiod <= Time.timeSinceLevelLoad)
         {
-            preiod = Time.timeSinceLevelLoad;
+            lastThrowTime = Time.timeSinceLevelLoad;
 
             // createKey is used up by a single throw. A key is spawned while KeyCount exceeds
             // currentKey, otherwise an item.
             if (createKey && gp.Instance.GT == GameType.GetItem)
             {
                 if (gp.Instance.KeyCount > gp.Instance.currentKey)
-                    tmp = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation);
+                    groundThrow = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation);
                 else
-                    tmp = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation);
-                tmp.GetComponent<AAAnimation>().SetNewState(Random.Range(0, 2));
-                rgTmp = tmp.GetComponent<Rigidbody>();
+                    groundThrow = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation);
+                groundThrow.GetComponent<AAAnimation>().SetNewState(Random.Range(0, 2));
+                groundThrowBody = groundThrow.GetComponent<Rigidbody>();
                 Invoke("AddForceKey", DelayToThrow);
                 createKey = false;
             }
@@ -110,16 +110,16 @@ public class BossShooter : MonoBehaviour
                 {
                         
                     case 1:
-                        obsGen.Add (tmp = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation));
-                        rgTmp = tmp.GetComponent<Rigidbody>();
+                        obsGen.Add (groundThrow = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation));
+                        groundThrowBody = groundThrow.GetComponent<Rigidbody>();
                         Invoke("AddForce", DelayToThrow);
                         break;
                     case 2:
-                        obsGen.Add (tmp2 = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation));
-                        rgTmp2 = tmp2.GetComponent<Rigidbody>();
+                        obsGen.Add (skyThrow = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation));
+                        skyThrowBody = skyThrow.GetComponent<Rigidbody>();
                         // Gravity stays off until AddForce2 runs, so this obstacle hangs at
                         // Location2 for DelayToThrow seconds.
-                        rgTmp2.useGravity = false;
+                        skyThrowBody.useGravity = false;
                         Invoke("AddForce2", DelayToThrow);
                         break;
                     default:
@@ -133,16 +133,16 @@ public class BossShooter : MonoBehaviour
     #endregion
     private void AddForce()
     {
-        rgTmp.AddForce(tmp.transform.forward * ForceZamin, ForceMode.Impulse);
+        groundThrowBody.AddForce(groundThrow.transform.forward * ForceZamin, ForceMode.Impulse);
     }
     private void AddForceKey()
     {
-        rgTmp.AddForce(tmp.transform.forward * ForceZamin, ForceMode.Impulse);
+        groundThrowBody.AddForce(groundThrow.transform.forward * ForceZamin, ForceMode.Impulse);
     }
     private void AddForce2()
     {
-        rgTmp2.useGravity = true;
-        rgTmp2.AddForce(tmp2.transform.forward * ForceAsemon, ForceMode.Impulse);
+        skyThrowBody.useGravity = true;
+        skyThrowBody.AddForce(skyThrow.transform.forward * ForceAsemon, ForceMode.Impulse);
     }
     public void SetActiveTrue()
     {

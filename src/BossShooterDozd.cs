@@ -25,12 +25,12 @@ public class BossShooterDozd : MonoBehaviour
 
     public float Preiod;
     public bool Active;
-    float preiod;
+    float lastThrowTime;
 
-    GameObject tmp;
-    GameObject tmp2;
-    Rigidbody rgTmp;
-    Rigidbody rgTmp2;
+    GameObject groundThrow;
+    GameObject skyThrow;
+    Rigidbody groundThrowBody;
+    Rigidbody skyThrowBody;
 
     public Animator InnerAnim;
     public Animator DozdAnim;
@@ -50,7 +50,7 @@ public class BossShooterDozd : MonoBehaviour
     }
     public void Revive()
     {
-        preiod = Time.timeSinceLevelLoad;
+        lastThrowTime = Time.timeSinceLevelLoad;
         
         // Switches back on the animators that pausing disabled; the inner one is optional.
         if (InnerAnim != null)
@@ -84,9 +84,9 @@ public class BossShooterDozd : MonoBehaviour
             return;
         }
 
-        if (preiod + Preiod <= Time.timeSinceLevelLoad)
+        if (lastThrowTime + Preiod <= Time.timeSinceLevelLoad)
         {
-            preiod = Time.timeSinceLevelLoad;
+            lastThrowTime = Time.timeSinceLevelLoad;
 
             if (createKey && gp.Instance.GT == GameType.GetItem)
             {
@@ -109,42 +109,42 @@ public class BossShooterDozd : MonoBehaviour
 
     public void Partab()
     {
-        obsGen.Add(tmp2 = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation));
-        rgTmp2 = tmp2.GetComponent<Rigidbody>();
+        obsGen.Add(skyThrow = Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation));
+        skyThrowBody = skyThrow.GetComponent<Rigidbody>();
         // Gravity stays off until AddForce2 runs, so the obstacle hangs at Location2.
-        rgTmp2.useGravity = false;
+        skyThrowBody.useGravity = false;
         DozdDialogControl.Instance.PlayPartab();
     }
     public void Lagad()
     {
-        obsGen.Add(tmp = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation));
-        rgTmp = tmp.GetComponent<Rigidbody>();
+        obsGen.Add(groundThrow = Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation));
+        groundThrowBody = groundThrow.GetComponent<Rigidbody>();
         DozdDialogControl.Instance.PlayPartab();
     }
 
     public void PartabKey()
     {
         if (gp.Instance.KeyCount > gp.Instance.currentKey)
-            tmp = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation);
+            groundThrow = Instantiate(Key, LocationKey.transform.position, LocationKey.transform.rotation);
         else
-            tmp = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation);
+            groundThrow = Instantiate(Item, LocationKey.transform.position, LocationKey.transform.rotation);
         // The key or item spawned here gets no impulse, because AddForceKey has no body.
-        tmp.GetComponent<AAAnimation>().SetNewState(Random.Range(0, 2));
+        groundThrow.GetComponent<AAAnimation>().SetNewState(Random.Range(0, 2));
         DozdDialogControl.Instance.PlayPartabItem();
     }
     public void AddForce()
     {
-        // rgTmp stays null until Lagad has run at least once.
-        if (rgTmp != null)
-            rgTmp.AddForce(tmp.transform.forward * ForceZamin, ForceMode.Impulse);
+        // groundThrowBody stays null until Lagad has run at least once.
+        if (groundThrowBody != null)
+            groundThrowBody.AddForce(groundThrow.transform.forward * ForceZamin, ForceMode.Impulse);
     }
     public void AddForceKey()
     {
     }
     public void AddForce2()
     {
-        rgTmp2.useGravity = true;
-        rgTmp2.AddForce(tmp2.transform.forward * ForceAsemon, ForceMode.Impulse);
+        skyThrowBody.useGravity = true;
+        skyThrowBody.AddForce(skyThrow.transform.forward * ForceAsemon, ForceMode.Impulse);
     }
     #endregion
     public void SetActiveTrue()

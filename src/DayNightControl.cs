@@ -27,7 +27,7 @@ public class DayNightControl : MonoBehaviour
     float durationFog;
     bool changeFogColor;
     Color newFogColor;
-    float tmpDurationFog;
+    float fogElapsed;
     float startFog;
     float endFog;
     bool fogAfterDayNigh;
@@ -45,7 +45,7 @@ public class DayNightControl : MonoBehaviour
     {
         startFogDay = startFog = Start;
         endFog = End;
-        tmpDurationFog = 0;
+        fogElapsed = 0;
         durationFog = Duration;
 
         if (Status == DayNightStatus.Day)
@@ -85,26 +85,26 @@ public class DayNightControl : MonoBehaviour
         // ends.
         if (changeFogColor)
         {
-            tmpDurationFog += Time.deltaTime;
+            fogElapsed += Time.deltaTime;
             // Source and From are both the current fog colour, so each frame steps from where the
             // fog is now toward newFogColor using the remaining time.
-            RenderSettings.fogColor = calcColor(RenderSettings.fogColor, RenderSettings.fogColor, newFogColor, durationFog - tmpDurationFog);
+            RenderSettings.fogColor = calcColor(RenderSettings.fogColor, RenderSettings.fogColor, newFogColor, durationFog - fogElapsed);
             // The distance is compared with its target to choose whether the Lerp result is added
             // or subtracted.
             if (RenderSettings.fogStartDistance > startFog)
-                RenderSettings.fogStartDistance -= Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - tmpDurationFog);
+                RenderSettings.fogStartDistance -= Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - fogElapsed);
             else
-                RenderSettings.fogStartDistance += Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - tmpDurationFog);
+                RenderSettings.fogStartDistance += Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - fogElapsed);
             if (RenderSettings.fogEndDistance > endFog)
-                RenderSettings.fogEndDistance -= Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - tmpDurationFog);
+                RenderSettings.fogEndDistance -= Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - fogElapsed);
             else
-                RenderSettings.fogEndDistance += Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - tmpDurationFog);
+                RenderSettings.fogEndDistance += Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - fogElapsed);
             SkyFog.color = RenderSettings.fogColor;
 
 
             // When elapsed time reaches durationFog, colour and distances snap to their exact
             // targets.
-            changeFogColor = !(tmpDurationFog >= durationFog);
+            changeFogColor = !(fogElapsed >= durationFog);
             if (!changeFogColor)
             {
                 SkyFog.color = RenderSettings.fogColor = newFogColor;

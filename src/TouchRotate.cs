@@ -16,7 +16,7 @@ public class TouchRotate : MonoBehaviour
     public bool Rotate;
 
     Vector3 firstTouchPosition;
-    float firstTouchX;
+    float firstAngleY;
 
     Vector3 secondTouchPosition;
 
@@ -73,7 +73,7 @@ public class TouchRotate : MonoBehaviour
             // The angle is measured from where the drag started, so the model follows the finger
             // rather than adding up per frame.
             Player.transform.localEulerAngles = new Vector3(Player.transform.localEulerAngles.x
-            , firstTouchX + Library.Percent(secondTouchPosition.x - firstTouchPosition.x, .5f, MinMax.y)
+            , firstAngleY + Library.Percent(secondTouchPosition.x - firstTouchPosition.x, .5f, MinMax.y)
             , Player.transform.localEulerAngles.z);
         }
         else if (this.autoRotate <= 0)
@@ -93,12 +93,12 @@ public class TouchRotate : MonoBehaviour
     {
         timeBetweenTouch = Time.timeSinceLevelLoad;
 
-        if (GetTag(Pos) == null) return;
+        if (GetTouchedObject(Pos) == null) return;
 
         Rotate = true;
 
         firstTouchPosition = GetWorldPosition(Pos);
-        firstTouchX = Player.transform.localEulerAngles.y;
+        firstAngleY = Player.transform.localEulerAngles.y;
     }
 
     private Vector3 GetWorldPosition(Vector3 posScreen)
@@ -113,7 +113,7 @@ public class TouchRotate : MonoBehaviour
         return hit.point;
     }
 
-    private GameObject GetTag(Vector3 posScreen)
+    private GameObject GetTouchedObject(Vector3 posScreen)
     {
         Ray ray = Camera.main.ScreenPointToRay(posScreen);
         RaycastHit hit;
