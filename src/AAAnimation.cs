@@ -220,7 +220,7 @@ public class AAAnimation : MonoBehaviour {
             }
             else
             {
-                myTrans.anchoredPosition = CurvePosition(state, percent);;
+                myTrans.anchoredPosition = CurvePosition(state, percent);
             }
 		}
 		if (States[state].ScaleAnimaton) {

@@ -72,7 +72,7 @@ public class GridView : MonoBehaviour {
 			
 			GameObject newEntity =Instantiate(RowTemplate);
 			
-			if(DifferentStyleRow&&DifferentStyleRow)
+			if(DifferentStyleRow)
 			{
 				
 				Image img = newEntity.GetComponent<Image>();
