@@ -74,7 +74,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) || (Attribute.IsDefined(type, typeof(RequireRectTransform), true) && !(transform is RectTransform)))
+            if (type == typeof(RectTransform) || (Attribute.GetCustomAttributes(type, typeof(RequireComponent), true).Any(r => ((RequireComponent)r).Type == typeof(RectTransform)) && !(transform is RectTransform)))
                 UseRectTransform();
             if (type == typeof(RectTransform)) return transform;
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -151,9 +151,18 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Marks the UI components that the engine gives a RectTransform, as it does.</summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = true)]
-    public class RequireRectTransform : Attribute { }
+    /// <summary>Names a component that AddComponent gives the object first (here only RectTransform,
+    /// for the UI components).</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public class RequireComponent : Attribute
+    {
+        public readonly Type Type;
+
+        public RequireComponent(Type requiredComponent)
+        {
+            Type = requiredComponent;
+        }
+    }
 
     public class Component : Object
     {

@@ -7,7 +7,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    [RequireRectTransform]
+    [RequireComponent(typeof(RectTransform))]
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
@@ -42,7 +42,7 @@ namespace UnityEngine.UI
         public Texture texture;
     }
 
-    [RequireRectTransform]
+    [RequireComponent(typeof(RectTransform))]
     public class Selectable : Behaviour
     {
         public bool interactable = true;
