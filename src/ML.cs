@@ -117,9 +117,9 @@ public class ML : MonoBehaviour
     /// </summary>
     public void SetScroll(int index)
     {
-        RectTransform R1 = Scroll.GetComponent<RectTransform>();
-        RectTransform R2 = MapsProprties[index].MissionObject.gameObject.GetComponent<RectTransform>();
-        R1.anchoredPosition = new Vector2(-(R2.anchoredPosition.x-5), -(R2.anchoredPosition.y-29));
+        RectTransform content = Scroll.GetComponent<RectTransform>();
+        RectTransform mission = MapsProprties[index].MissionObject.gameObject.GetComponent<RectTransform>();
+        content.anchoredPosition = new Vector2(-(mission.anchoredPosition.x-5), -(mission.anchoredPosition.y-29));
 
     }
 
