@@ -104,7 +104,7 @@ public struct SealedFloat : IFormattable
 
     public void Save(string Name)
     {
-        PlayerPrefs.SetString(Name.Encrypt(), string.Format("{0};{1};{2}", FakeValue, baseVal, val).Encrypt());
+        PlayerPrefs.SetString(Name.Encrypt(), ToStringAll().Encrypt());
         PlayerPrefs.Save();
     }
 
